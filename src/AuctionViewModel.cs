@@ -1575,10 +1575,10 @@ namespace 오픈마켓판매자수집기.ViewModel
         /// <summary>
         /// ListView 보여주기
         /// </summary>
-        private void ChagePage(object p)
+        private void ChagePage(object param)
         {
-            if (p == null) return;      // 이벤트를 처리 안함을 장담할 수 없으니 아예 없애기
-            Page noticeCommand = (p as Page);
+            if (param == null) return;      // 이벤트를 처리 안함을 장담할 수 없으니 아예 없애기
+            Page noticeCommand = (param as Page);
             if (noticeCommand.IDX == "...") return;
             if (Module_Main.IsWorking(1)) return;
 

@@ -1,0 +1,2 @@
+// placeholder until the replacement server is written
+namespace SellerServer { static class Program { static void Main(string[] args) { } } }
