@@ -807,13 +807,13 @@ namespace 오픈마켓판매자수집기.ViewModel
                     { "dbControl" , "getSmartstoreinfoData"},
                     { "addr", HttpUtility.UrlEncode(SI)+HttpUtility.UrlEncode(gungu) },
                     { "name", HttpUtility.UrlEncode(key) },
-                    { "sregdate", System.DateTime.Parse(SDate ).ToString("yyyy-MM-dd") },
-                    { "eregdate", System.DateTime.Parse(EDate).ToString("yyyy-MM-dd") },
+                    { "sregdate", System.DateTime.Parse(sdate).ToString("yyyy-MM-dd") },
+                    { "eregdate", System.DateTime.Parse(edate).ToString("yyyy-MM-dd") },
                     { "p", p.ToString() }
                 };
                     // Each request asks the service for the next result page, with the address,
-                    // name and dates URL-encoded. The dates are read again from the properties
-                    // rather than the parameters.
+                    // name URL-encoded. The dates are the parameters taken when the search
+                    // started, so every page asks for the same range.
                     string json = Model.WebControllor.POST(postEle, "http://sellerdb.example/lib/control.siso", null, null, System.Text.Encoding.UTF8);
                     JObject obj = JObject.Parse(json);
                     // "N" means no more data. The "no results" message appears only when nothing

@@ -773,7 +773,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                     p.Width1 = "Auto";
                     p.Height1 = "Auto";
                     p.Path = "/Resources/Ico_fast_arrow_right.png";
-                    p.IDX = "◀◀";
                     p.border = "1,1,1,1";
                     PageList.Add(p);
                 });

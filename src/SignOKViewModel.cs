@@ -44,7 +44,7 @@ namespace 오픈마켓판매자수집기.ViewModel
         /// </summary>
         public void GotoLogin()
         {
-            _mainWindowViewModel.VisibleIDX = 1;
+            _mainWindowViewModel.VisibleIDX = 0;
         }
     }
 }

@@ -931,10 +931,10 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                     // Rows from the second source are merged only for an all-categories search,
                     // because those rows carry no category of their own.
-                    if (idx == 1)
+                    if (idx == 1 && i == 1)
                     {
-                        // This block sits inside the page loop, so the second source's rows are
-                        // added again on every server page.
+                        // This block runs on the first server page only, so the second source's
+                        // rows are merged once.
                         if (temp.Contains("전체") || temp.Equals(string.Empty))
                         {
                             // jObject2 is still null when the second thread has not finished yet.

@@ -1297,18 +1297,18 @@ namespace 오픈마켓판매자수집기
         }
 
         /// <summary>
-        /// Switches to index 9, which by constructor order is the register page.
+        /// Switches to index 12, which by constructor order is the payment page.
         /// PaymentViewModel.Init runs only for logged-in users.
         /// </summary>
         public void PaymentShow()
         {
             if (Module_Main.Hello_Id == string.Empty)
             {
-                VisibleIDX = 9;
+                VisibleIDX = 12;
             }
             else
             {
-                VisibleIDX = 9;
+                VisibleIDX = 12;
                 PaymentViewModel.Init();
                 if (Module_Main._MainWindow.Width < 1100)
                 {
@@ -1319,17 +1319,17 @@ namespace 오픈마켓판매자수집기
         }
 
         /// <summary>
-        /// Index 10 is the loading page in the constructor's order.
+        /// Index 13 is the terms (register1) page in the constructor's order.
         /// </summary>
         public void Register1Show()
         {
             if (Module_Main.Hello_Id == string.Empty)
             {
-                VisibleIDX = 10;
+                VisibleIDX = 13;
             }
             else
             {
-                VisibleIDX = 10;
+                VisibleIDX = 13;
                 if (Module_Main._MainWindow.Width < 1100)
                 {
                     Module_Main._MainWindow.Width = 1100;
@@ -1338,17 +1338,17 @@ namespace 오픈마켓판매자수집기
             }
         }
         /// <summary>
-        /// Index 11 is the password search page in the constructor's order.
+        /// Index 14 is the sign-up-done page in the constructor's order.
         /// </summary>
         public void SignOKShow()
         {
             if (Module_Main.Hello_Id == string.Empty)
             {
-                VisibleIDX = 11;
+                VisibleIDX = 14;
             }
             else
             {
-                VisibleIDX = 11;
+                VisibleIDX = 14;
                 if (Module_Main._MainWindow.Width < 1100)
                 {
                     Module_Main._MainWindow.Width = 1100;
