@@ -74,7 +74,7 @@ namespace Tests
             JObject join = WebControllor.ServerSender(ApiHelper.ServerUrl, "dbControl=setJoin&id=" + id + "&pw=" + pw + "&pw2=" + pw + "&name=" + HttpUtility.UrlEncode("홍길동") + "&hp=" + HttpUtility.UrlEncode("010-1234-5678") + "&email=" + HttpUtility.UrlEncode("tester1@mail.example"));
             Assert.Equal("Y", (string)join["result"]);
 
-            JObject res = WebControllor.ServerSender(ApiHelper.ServerUrl, "dbControl=getLogin&id=" + Uri.EscapeDataString(id) + "&pw=" + Uri.EscapeDataString(pw));
+            JObject res = WebControllor.ServerSender(ApiHelper.ServerUrl, "dbControl=getLogin&id=" + HttpUtility.UrlEncode(id) + "&pw=" + HttpUtility.UrlEncode(pw));
             Assert.Equal("Y", (string)res["result"]);
             Assert.Equal("홍길동", (string)res["data"]["name"]);
             Assert.Equal("Y", (string)res["data"]["is_first"]);

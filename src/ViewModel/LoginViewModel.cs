@@ -1,7 +1,9 @@
 using System;
 using System.Threading;
+using System.Web;
 using System.Windows.Input;
 using Newtonsoft.Json.Linq;
+using 오픈마켓판매자수집기.Helper;
 using 오픈마켓판매자수집기.Model;
 
 namespace 오픈마켓판매자수집기.ViewModel
@@ -107,7 +109,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             _mainWindowModel.VisibleIDX = 10;
             Thread thr = new Thread(delegate ()
             {
-                JObject res = WebControllor.ServerSender(MainWindowModel.url + MainWindowModel.URL + "/lib/control.siso", "dbControl=getLogin&id=" + Uri.EscapeDataString(id) + "&pw=" + Uri.EscapeDataString(pw));
+                JObject res = WebControllor.ServerSender(ApiHelper.ServerUrl, "dbControl=getLogin&id=" + HttpUtility.UrlEncode(id) + "&pw=" + HttpUtility.UrlEncode(pw));
                 Module_Main._MainWindow.Dispatcher.Invoke(() => LoginResult(res));
             });
             thr.IsBackground = true;

@@ -30,7 +30,7 @@ namespace 오픈마켓판매자수집기.WindowView
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
             WebBrowser browser = new WebBrowser();
             Content = browser;
-            browser.Navigate(MainWindowModel.url + MainWindowModel.URL + "/pay/zeropay.siso?id=" + System.Uri.EscapeDataString(Module_Main.Hello_Id) + query);
+            browser.Navigate(MainWindowModel.url + MainWindowModel.URL + "/pay/zeropay.siso?id=" + System.Web.HttpUtility.UrlEncode(Module_Main.Hello_Id) + query);
         }
     }
 }
