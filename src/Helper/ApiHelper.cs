@@ -20,7 +20,7 @@ namespace 오픈마켓판매자수집기.Helper
         /// <summary>
         /// dbControl 명령과 값(URL 인코딩해서)을 보낸다. 실패하면 null
         /// </summary>
-        static JObject Send(string dbControl, params string[] fields)
+        internal static JObject Send(string dbControl, params string[] fields)
         {
             string query = "dbControl=" + dbControl;
             for (int i = 0; i + 1 < fields.Length; i += 2)
@@ -45,7 +45,7 @@ namespace 오픈마켓판매자수집기.Helper
         /// <summary>
         /// 서버 응답의 msg 를 사용자에게 알린다 (응답이 없으면 연결 실패)
         /// </summary>
-        static void Tell(JObject res)
+        internal static void Tell(JObject res)
         {
             Module_Main.ShowMessageBox(null, res == null ? "서버에 연결할 수 없습니다. 잠시후 다시시도해주세요." : (string)res["msg"]);
         }

@@ -1,10 +1,8 @@
 using System;
 using System.Threading;
-using System.Web;
 using System.Windows.Input;
 using Newtonsoft.Json.Linq;
 using 오픈마켓판매자수집기.Helper;
-using 오픈마켓판매자수집기.Model;
 
 namespace 오픈마켓판매자수집기.ViewModel
 {
@@ -109,7 +107,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             _mainWindowModel.VisibleIDX = 10;
             Thread thr = new Thread(delegate ()
             {
-                JObject res = WebControllor.ServerSender(ApiHelper.ServerUrl, "dbControl=getLogin&id=" + HttpUtility.UrlEncode(id) + "&pw=" + HttpUtility.UrlEncode(pw));
+                JObject res = ApiHelper.Send("getLogin", "id", id, "pw", pw);
                 Module_Main._MainWindow.Dispatcher.Invoke(() => LoginResult(res));
             });
             thr.IsBackground = true;
@@ -124,7 +122,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             if (res == null || (string)res["result"] != "Y")
             {
                 _mainWindowModel.VisibleIDX = 0;
-                Module_Main.ShowMessageBox(null, res == null ? "서버에 연결할 수 없습니다. 잠시후 다시시도해주세요." : (string)res["msg"]);
+                ApiHelper.Tell(res);
                 return;
             }
 
