@@ -803,6 +803,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             this.RCnt = -1;
             this.StarC = -1;
             _cnt = 0;
+            LastPage = -1;
 
             try
             {

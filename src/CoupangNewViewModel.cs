@@ -732,6 +732,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             // Sort-state markers go back to their unset value of -1 for the new result set.
             SP = -1; EP = -1; RCnt = -1; StarC = -1d;
             _cnt = 0;
+            LastPage = -1;
 
             // The bound collections belong to the UI thread, so this background thread resets them
             // through the dispatcher. PageList is rebuilt as [◀◀, ◀, ▶, ▶▶], and numbered page

@@ -682,6 +682,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             RCnt = -1;
             StarC = -1;
             _cnt = 0;
+            LastPage = -1;
             #region UI
             // The whole paging state is rebuilt in order: the four navigation buttons ◀◀, ◀, ▶, ▶▶
             // first. Numbered buttons are then always inserted between index 2 and Count - 2, and

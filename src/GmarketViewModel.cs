@@ -724,6 +724,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             RCnt = -1;
             StarC = -1;
             _cnt = 0;
+            LastPage = -1;
 
             try
             {

@@ -687,6 +687,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             StarC = -1;
 
             _cnt = 0;
+            LastPage = -1;
             #region Search
             try
             {

@@ -66,7 +66,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// TotalCollectionViewModel 의 두 번째 출처: ServerSender 로 si, gu, name(날 한글), p=1
+        /// TotalCollectionViewModel 의 두 번째 출처: ServerSender 로 si, gu, name(날 한글), p=1; 없는 이름은 result "N" 과 빈 data[]
         /// </summary>
         [Fact]
         public void TotalSearch_StoreSourceFirstPage()
@@ -77,6 +77,10 @@ namespace Tests
             Assert.Equal("Y", (string)jObject2["result"]);
             Assert.NotEmpty(jObject2["data"]);
             Assert.All(jObject2["data"], t => Assert.Contains(Keyword, t["name"].ToString()));
+
+            JObject none = WebControllor.ServerSender("http://storedb.example/lib/control.siso", String.Format("&dbControl={0}&si={1}&gu={2}&name={3}&p={4}", "getSmartstoreinfoData", string.Empty, string.Empty, "없는판매자명", 1.ToString()));
+            Assert.Equal("N", (string)none["result"]);
+            Assert.Empty(Assert.IsType<JArray>(none["data"]));
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             get
             {
                 if (_RegisterCommand == null)
-                    _RegisterCommand = new RelayCommand(param => _mainWindowModel.Register1Show());
+                    _RegisterCommand = new RelayCommand(param => { _mainWindowModel.RegisterViewModel.Init(); _mainWindowModel.Register1Show(); });
                 return _RegisterCommand;
             }
         }
@@ -73,7 +73,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             get
             {
                 if (_PwdSearchCommand == null)
-                    _PwdSearchCommand = new RelayCommand(param => _mainWindowModel.VisibleIDX = 11);
+                    _PwdSearchCommand = new RelayCommand(param => { _mainWindowModel.PwdSearchViewModel.init(); _mainWindowModel.VisibleIDX = 11; });
                 return _PwdSearchCommand;
             }
         }
@@ -115,13 +115,15 @@ namespace 오픈마켓판매자수집기.ViewModel
         }
 
         /// <summary>
-        /// 로그인 결과: 실패는 알리고 로그인 페이지로, 성공은 로그인 정보를 넣고 통합수집 페이지로
+        /// 로그인 결과: 실패는 알리고 로그인 페이지로(아이디 저장 표시는 그대로), 성공은 로그인 정보를 넣고 통합수집 페이지로
         /// </summary>
         void LoginResult(JObject res)
         {
             if (res == null || (string)res["result"] != "Y")
             {
+                bool autoLogin = AutoLogin;
                 _mainWindowModel.VisibleIDX = 0;
+                AutoLogin = autoLogin;
                 ApiHelper.Tell(res);
                 return;
             }
@@ -135,6 +137,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
             _mainWindowModel.UserName = (string)data["name"];
             _mainWindowModel.DDay = "D-" + Math.Max(0, Math.Ceiling((DateTime.Parse(Module_Main.EndDateTime) - DateTime.Now).TotalDays));
+            _mainWindowModel.LoginState = " 로그아웃";
 
             Module_Main.EnvironmentInfo.AutoLogin = AutoLogin;
             Module_Main.EnvironmentInfo.UserID = AutoLogin ? Module_Main.Hello_Id : "";

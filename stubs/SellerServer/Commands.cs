@@ -184,7 +184,8 @@ namespace SellerServer
             List<JObject> page = stores
                 .Where(r => Canon((string)r["address"]).StartsWith(addr) && ((string)r["name"]).Contains(name) && InDates((string)r["c_regdate"], sdate, edate))
                 .Skip((p - 1) * PageSize).Take(PageSize).ToList();
-            return page.Count == 0 ? No("검색 결과가 없습니다.") : Yes(new JArray(page));
+            // 빈 페이지도 빈 data[] 를 싣는다 (통합수집은 result 를 보지 않고 data 를 읽는다)
+            return page.Count == 0 ? new JObject { ["result"] = "N", ["msg"] = "검색 결과가 없습니다.", ["data"] = new JArray() } : Yes(new JArray(page));
         }
 
         /// <summary>
