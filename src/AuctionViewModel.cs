@@ -962,9 +962,9 @@ namespace 오픈마켓판매자수집기.ViewModel
                     for (int i = 1; i <= max_page; i++)
                     {
                         jss = WebControllor.ServerSender("http://seller-data.example/lib/control.siso", url + "&pagenum=" + i);
-                        JArray list = jss["data"] as JArray;
+                        JArray list = jss?["data"] as JArray;
 
-                        if (jss != null)
+                        if (list != null)
                         {
                             foreach (var elem in list)
                             {
@@ -1003,7 +1003,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                                         if (elem["od_mall"].ToString().Contains("(주)") ||
                                             elem["od_mall"].ToString().Contains("(주") ||
                                             elem["od_mall"].ToString().Contains("주)") ||
-                                            elem["od_mall"].ToString().Contains("주식회사"))
+                                            elem["od_mall"].ToString().Contains("주식회사") ||
+                                            elem["od_mall"].ToString().Contains("㈜"))
                                         {
                                             // Store_Cnt keeps growing from the server's total and
                                             // is not used for display after this point.
@@ -1096,7 +1097,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                             {
                                                 // After each row, the selection moves to the end of
                                                 // the current page's list.
-                                                SelIndex = StoreList.Count;
+                                                SelIndex = StoreList.Count - 1;
                                             }));
                                         }
                                     }
@@ -1152,7 +1153,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                         }));
                                         Module_Main._MainWindow.Dispatcher.Invoke(new Action(delegate
                                         {
-                                            SelIndex = StoreList.Count;
+                                            SelIndex = StoreList.Count - 1;
                                         }));
                                     }
                                 }
@@ -1180,6 +1181,9 @@ namespace 오픈마켓판매자수집기.ViewModel
             } catch (System.Threading.ThreadAbortException) {
                 // 강제종료 시
             } catch (Exception) {
+                Module_Main.ShowMessageBox(null, "서버로부터 응답을 받던중 실패를 하였습니다. 잠시후 다시시도해주세요.");
+                StartCheck = false;
+                SearchStateText = string.Empty;
             }
             #endregion
         }
@@ -1215,12 +1219,12 @@ namespace 오픈마켓판매자수집기.ViewModel
 
             try
             {
-                // Only numbers without a hyphen are reformatted. The 11-digit check measures the
-                // raw string, while the 10- and 9-digit checks measure the trimmed one. Examples:
-                // 01012345678 → 010-1234-5678, 0212345678 → 021-234-5678, 021234567 → 02-123-4567.
+                // Only numbers without a hyphen are reformatted, by their trimmed length. Examples:
+                // 01012345678 → 010-1234-5678, 0212345678 → 02-1234-5678, 021234567 → 02-123-4567.
                 if (!num.Contains('-'))
                 {
-                    if (num.Length == 11) a = a.Substring(0, 3) + "-" + a.Substring(3, 4) + "-" + a.Substring(7);
+                    if (a.Length == 11) a = a.Substring(0, 3) + "-" + a.Substring(3, 4) + "-" + a.Substring(7);
+                    else if (a.Length == 10 && a.StartsWith("02")) a = a.Substring(0, 2) + "-" + a.Substring(2, 4) + "-" + a.Substring(6);
                     else if (a.Length == 10) a = a.Substring(0, 3) + "-" + a.Substring(3, 3) + "-" + a.Substring(6);
                     else if (a.Length == 9) a = a.Substring(0, 2) + "-" + a.Substring(2, 3) + "-" + a.Substring(5);
                 }
@@ -1371,9 +1375,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 .Replace("성남시", "성남").Replace("안양시", "안양")
                                 .Replace("안산시", "안산").Replace("용인시", "용인");
                             // If two spellings shorten to the same name, for example 서울특별시 and 서울시
-                            // → 서울, only the first count is kept. The second spelling's count is
-                            // not added to it.
-                            if (Keys.ContainsKey(CutString)) continue;
+                            // → 서울, the second spelling's count is added to the first.
+                            if (Keys.ContainsKey(CutString)) { Keys[CutString] += temp; continue; }
                             Keys.Add(CutString, temp);
                         }
                     }
@@ -1531,6 +1534,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             {
                 Console.WriteLine(ex.ToString());
                 // 엑셀 쓰기 실패
+                Module_Main.ShowMessageBox(null, "추출내용을 저장하지 못했습니다. 파일이 열려 있는지 확인 후 다시시도해주세요.");
             }
         }
 
@@ -1553,16 +1557,15 @@ namespace 오픈마켓판매자수집기.ViewModel
             foreach (Auctioninfo d in infoList)
             {
                 string data = string.Empty;
-                data = data + d.CompanyName + ",";
-                data = data + d.CEO + ",";
-                data = data + d.Cate + ",";
+                data = data + d.CompanyName.Replace(',', ' ').Trim() + ",";
+                data = data + d.CEO.Replace(',', ' ').Trim() + ",";
+                data = data + d.Cate.Replace(',', ' ').Trim() + ",";
                 data = data + d.URL + ",";
                 data = data + d.Tel + ",";
                 data = data + d.FAX + ",";
                 data = data + d.Email + ",";
-                // Commas in the address are replaced with spaces so the address stays in one
-                // column. The other fields are written as they are, and a comma in any of them
-                // shifts the columns.
+                // Commas in the names, category and address are replaced with spaces so each stays
+                // in one column. The other fields are written as they are.
                 data = data + d.Addr.Replace(',', ' ').Trim() + ",";
                 data += "\n";
                 writer.Write(data);
@@ -1741,7 +1744,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     Module_Main.ShowMessageBox("", "첫번째 페이지입니다.");
                 }
-                else if (int.Parse(PageList[2].IDX) <= 1 && PageList[2].BackColor != "#eba903")
+                else if (PageList[2].BackColor != "#eba903")
                 {
                     int k = 0;
                     // The loop walks from right to left. Finding the highlighted button sets k =
@@ -1772,7 +1775,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     if (k != 2)
                     {
                         PageList[2].BackColor = "#eba903";
-                        StoreList = Allstores[0];
+                        StoreList = Allstores[int.Parse(PageList[2].IDX) - 1];
                     }
                 }
                 else
@@ -1794,7 +1797,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     Module_Main.ShowMessageBox("", "마지막 페이지입니다.");
                 }
-                else if (int.Parse(PageList[PageList.Count-3].IDX) >= LastPage && PageList[PageList.Count-3].BackColor != "#eba903")
+                else if (PageList[PageList.Count-3].BackColor != "#eba903")
                 {
                     int k = 0;
                     for (int i = 2; i <= PageList.Count-4; i++)

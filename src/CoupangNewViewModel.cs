@@ -587,20 +587,23 @@ namespace 오픈마켓판매자수집기.ViewModel
                 // stay empty.
                 if (li != null) {
                     li.Sort();
-                    Comboboxinfo temp1 = new Comboboxinfo();
-                    temp1.item = "전체";
-                    SiComboboxList.Add(temp1);
-                    Comboboxinfo temp2 = new Comboboxinfo();
-                    temp2.item = "전체";
-                    GuComboboxList.Add(temp2);
-                    foreach (var buff in li) {
-                        // Blank entries can come from splitting values on ',' or '.', so they are
-                        // skipped.
-                        if (buff.ToString().Equals(string.Empty)) continue;
-                        Comboboxinfo temp = new Comboboxinfo();
-                        temp.item = buff;
-                        SiComboboxList.Add(temp);
-                    }
+                    // The bound combo lists are filled on the UI thread.
+                    Module_Main._MainWindow.Dispatcher.Invoke(() => {
+                        Comboboxinfo temp1 = new Comboboxinfo();
+                        temp1.item = "전체";
+                        SiComboboxList.Add(temp1);
+                        Comboboxinfo temp2 = new Comboboxinfo();
+                        temp2.item = "전체";
+                        GuComboboxList.Add(temp2);
+                        foreach (var buff in li) {
+                            // Blank entries can come from splitting values on ',' or '.', so they are
+                            // skipped.
+                            if (buff.ToString().Equals(string.Empty)) continue;
+                            Comboboxinfo temp = new Comboboxinfo();
+                            temp.item = buff;
+                            SiComboboxList.Add(temp);
+                        }
+                    });
                 }
             });
             Back_Thr.IsBackground = true;
@@ -824,6 +827,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                             Module_Main.ShowMessageBox(null, "검색 결과가 없습니다.", null, null);
                             SearchStateText = string.Empty;
                             StartCheck = false;
+                            return;
                         }
                         break;
                     }
@@ -927,7 +931,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                             Module_Main._MainWindow.Dispatcher.Invoke(() => {
                                 // Moves the selection to the end of the shown page, so the grid
                                 // follows new rows.
-                                SelIndex = StoreList.Count;
+                                SelIndex = StoreList.Count - 1;
                             });
                     }
                     p++;
@@ -935,9 +939,10 @@ namespace 오픈마켓판매자수집기.ViewModel
                 Module_Main.ShowMessageBox(null, "검색이 완료되었습니다.", null, null);
                 SearchStateText = "※ 추출완료";
                 StartCheck = false;
-            } catch (Exception) {
+            } catch (Exception e) {
                 StartCheck = false;
                 SearchStateText = string.Empty;
+                if (!(e is System.Threading.ThreadAbortException)) Module_Main.ShowMessageBox(null, "서버로부터 응답을 받던중 실패를 하였습니다. 잠시후 다시시도해주세요.");
             }
         }
 
@@ -957,12 +962,14 @@ namespace 오픈마켓판매자수집기.ViewModel
             ReturnData = num.Trim();
             try {
                 if (!num.Contains('-')) {
-                    if (num.Length == 11)
-                        ReturnData = ReturnData.Substring(0, 3) + "-" + ReturnData.Substring(4, 4) + "-" + ReturnData.Substring(7);
+                    if (ReturnData.Length == 11)
+                        ReturnData = ReturnData.Substring(0, 3) + "-" + ReturnData.Substring(3, 4) + "-" + ReturnData.Substring(7);
+                    else if (ReturnData.Length == 10 && ReturnData.StartsWith("02"))
+                        ReturnData = ReturnData.Substring(0, 2) + "-" + ReturnData.Substring(2, 4) + "-" + ReturnData.Substring(6);
                     else if (ReturnData.Length == 10)
-                        ReturnData = ReturnData.Substring(0, 3) + "-" + ReturnData.Substring(4, 3) + "-" + ReturnData.Substring(6);
+                        ReturnData = ReturnData.Substring(0, 3) + "-" + ReturnData.Substring(3, 3) + "-" + ReturnData.Substring(6);
                     else if (ReturnData.Length == 9)
-                        ReturnData = ReturnData.Substring(0, 2) + "-" + ReturnData.Substring(4, 3) + "-" + ReturnData.Substring(5);
+                        ReturnData = ReturnData.Substring(0, 2) + "-" + ReturnData.Substring(2, 3) + "-" + ReturnData.Substring(5);
                 }
                 return ReturnData;
             } catch {
@@ -1007,9 +1014,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                                  .Replace("광주광역시", "광주").Replace("세종특별자치시", "세종").Replace("제주특별자치도", "제주").Replace("춘천시", "춘천").Replace("수원시", "수원")
                                  .Replace("경기도", "경기").Replace("강원도", "강원").Replace("성남시", "성남").Replace("안양시", "안양").Replace("안산시", "안산").Replace("용인시", "용인");
                             // Two spellings can shorten to the same label, such as "서울특별시" and
-                            // "서울시". Only the first one's count is kept; the second is skipped,
-                            // not added to it.
-                            if (ResultSortDic.ContainsKey(QQ)) continue;
+                            // "서울시". The second one's count is added to the first.
+                            if (ResultSortDic.ContainsKey(QQ)) { ResultSortDic[QQ] += arcount; continue; }
                             ResultSortDic.Add(QQ, arcount);
                         }
                     }
@@ -1145,6 +1151,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                     { "si", ResultString}
                 };
             string json = Model.WebControllor.POST(postEle, "http://region-api.example/lib/control.siso", null, null, System.Text.Encoding.UTF8);
+            // A failed request comes back empty and leaves the list with just "전체".
+            if (string.IsNullOrEmpty(json)) return;
             JObject obj = JObject.Parse(json);
 
             // "N" from the service leaves the district list with just "전체".
@@ -1245,6 +1253,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             catch (Exception e)
             {
                 Console.WriteLine(e.ToString());
+                Module_Main.ShowMessageBox(null, "추출내용을 저장하지 못했습니다. 파일이 열려 있는지 확인 후 다시시도해주세요.");
             }
         }
 
@@ -1465,7 +1474,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 if (int.Parse(PageList[2].IDX) <= 1 && PageList[2].BackColor == "#eba903") {
                     Module_Main.ShowMessageBox("", "첫번째 페이지입니다.");
                     return;
-                } else if (int.Parse(PageList[2].IDX) <= 1 && PageList[2].BackColor != "#eba903") {
+                } else if (PageList[2].BackColor != "#eba903") {
                     int ad = 0;
                     for (int x = PageList.Count() - 3; x >= 3; x--) {
                         if (PageList[x].BackColor == "#eba903") {
@@ -1480,10 +1489,10 @@ namespace 오픈마켓판매자수집기.ViewModel
                         }
                     }
                     Page BuffPage = new Page();
-                    // If the loop found no button to light, the highlight falls back to page 1.
+                    // If the loop found no button to light, the highlight falls back to the first number shown.
                     if (ad != 2) {
                         PageList[2].BackColor = "#eba903";
-                        StoreList = Allstores[0];
+                        StoreList = Allstores[int.Parse(PageList[2].IDX) - 1];
                     }
                 } else {
                     // Otherwise the number row shifts one left: the last number is removed and the
@@ -1502,7 +1511,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 if (int.Parse(PageList[PageList.Count() - 3].IDX) >= LastPage && PageList[PageList.Count() - 3].BackColor == "#eba903") {
                     Module_Main.ShowMessageBox("", "마지막 페이지입니다.");
                     return;
-                } else if (int.Parse(PageList[PageList.Count() - 3].IDX) >= LastPage && PageList[PageList.Count() - 3].BackColor != "#eba903") {
+                } else if (PageList[PageList.Count() - 3].BackColor != "#eba903") {
                     int ae = 0;
                     for (int x = 2; x <= PageList.Count() - 4; x++) {
                         if (PageList[x].BackColor == "#eba903") {

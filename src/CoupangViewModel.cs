@@ -49,23 +49,26 @@ namespace 오픈마켓판매자수집기.ViewModel
                 if (si != null)
                 {
                     si.Sort();
-                    Comboboxinfo temp = new Comboboxinfo();
-                    temp.item = "전체";
-                    SiComboboxList.Add(temp);
-                    Comboboxinfo temp2 = new Comboboxinfo();
-                    temp2.item = "전체";
-                    GuComboboxList.Add(temp2);
-
-                    foreach (string k in si)
+                    // The bound combo lists are filled on the UI thread.
+                    Module_Main._MainWindow.Dispatcher.Invoke(new Action(() =>
                     {
-                        if (k.ToString().Equals(string.Empty))
-                            continue;
+                        Comboboxinfo temp = new Comboboxinfo();
+                        temp.item = "전체";
+                        SiComboboxList.Add(temp);
+                        Comboboxinfo temp2 = new Comboboxinfo();
+                        temp2.item = "전체";
+                        GuComboboxList.Add(temp2);
 
-                        Comboboxinfo info = new Comboboxinfo();
-                        info.item = k;
-                        SiComboboxList.Add(info);
-                    }
+                        foreach (string k in si)
+                        {
+                            if (k.ToString().Equals(string.Empty))
+                                continue;
 
+                            Comboboxinfo info = new Comboboxinfo();
+                            info.item = k;
+                            SiComboboxList.Add(info);
+                        }
+                    }));
                 }
 
             });
@@ -772,7 +775,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                 // Result pages are requested with p = 1, 2, 3 and so on until the server answers
                 // result "N". There is no other exit except an exception, which ends the search
-                // quietly with the state text cleared.
+                // with the failure message and the state text cleared.
                 while (true)
                 {
                     Dictionary<string, string> data = new Dictionary<string, string>()
@@ -796,6 +799,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                             Module_Main.ShowMessageBox(null, "검색 결과가 없습니다.", null, null);
                             SearchStateText = string.Empty;
                             StartCheck = false;
+                            return;
                         }
                         break;
                     }
@@ -919,7 +923,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                         Module_Main._MainWindow.Dispatcher.Invoke(new Action(() =>
                         {
-                            SelIndex = StoreList.Count;
+                            SelIndex = StoreList.Count - 1;
                         }));
 
                         #endregion
@@ -930,10 +934,11 @@ namespace 오픈마켓판매자수집기.ViewModel
                 SearchStateText = "※ 추출완료";
                 StartCheck = false;
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 StartCheck = false;
                 SearchStateText = string.Empty;
+                if (!(e is ThreadAbortException)) Module_Main.ShowMessageBox(null, "서버로부터 응답을 받던중 실패를 하였습니다. 잠시후 다시시도해주세요.", null, null);
             }
         }
 
@@ -969,14 +974,14 @@ namespace 오픈마켓판매자수집기.ViewModel
                 // characters. Any other length is returned trimmed but otherwise unchanged.
                 if (num.Contains('-') == false)
                 {
-                    // The 11-length check uses the untrimmed num while the others use the trimmed
-                    // res. Surrounding whitespace therefore changes which branch applies.
-                    if (num.Length == 11)
-                        res = res.Substring(0, 3) + '-' + res.Substring(4, 4) + '-' + res.Substring(7);
+                    if (res.Length == 11)
+                        res = res.Substring(0, 3) + '-' + res.Substring(3, 4) + '-' + res.Substring(7);
+                    else if (res.Length == 10 && res.StartsWith("02"))
+                        res = res.Substring(0, 2) + '-' + res.Substring(2, 4) + '-' + res.Substring(6);
                     else if (res.Length == 10)
-                        res = res.Substring(0, 3) + '-' + res.Substring(4, 3) + '-' + res.Substring(6);
+                        res = res.Substring(0, 3) + '-' + res.Substring(3, 3) + '-' + res.Substring(6);
                     else if (res.Length == 9)
-                        res = res.Substring(0, 2) + '-' + res.Substring(4, 3) + '-' + res.Substring(5);
+                        res = res.Substring(0, 2) + '-' + res.Substring(2, 3) + '-' + res.Substring(5);
 
                 }
                 return res;
@@ -1021,8 +1026,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                             int code = Temp.Where(C => Cate == C.Addr.Split(' ')[0].Trim()).Count();
                             // Long region names are shortened to chart labels. Two raw spellings
                             // can map to the same label, for example "서울특별시" and "서울시" both become
-                            // "서울". In that case only the first group's count is kept, because of
-                            // the ContainsKey check below.
+                            // "서울". In that case the second group's count is added to the first.
                             string Cat = Cate.Replace("서울특별시", "서울")
                                              .Replace("서울시", "서울")
                                              .Replace("충청북도", "충북")
@@ -1047,7 +1051,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                              .Replace("안양시", "안양")
                                              .Replace("안산시", "안산")
                                              .Replace("용인시", "용인");
-                            if (storeKinds.ContainsKey(Cat)) continue;
+                            if (storeKinds.ContainsKey(Cat)) { storeKinds[Cat] += code; continue; }
                             storeKinds.Add(Cat, code);
                         }
                     }
@@ -1217,6 +1221,8 @@ namespace 오픈마켓판매자수집기.ViewModel
             };
 
             var res = WebControllor.POST(data, "http://work.regiondata.example/lib/control.siso", null, null, Encoding.UTF8, null, "");
+            // A failed request comes back empty and leaves the list with just "전체".
+            if (string.IsNullOrEmpty(res)) return;
 
             JObject o = JObject.Parse(res);
             if (o["result"].ToString().Equals("N"))
@@ -1321,6 +1327,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             catch (Exception e)
             {
                 Console.WriteLine(e.ToString());
+                Module_Main.ShowMessageBox(null, "추출내용을 저장하지 못했습니다. 파일이 열려 있는지 확인 후 다시시도해주세요.", null, null);
             }
         }
         #endregion
@@ -1529,9 +1536,9 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     Module_Main.ShowMessageBox("", "첫번째 페이지입니다.", null, null);
                 }
-                else if (Int32.Parse(PageList[2].IDX) <= 1 && PageList[2].BackColor != "#eba903")
+                else if (PageList[2].BackColor != "#eba903")
                 {
-                    // When page 1 is already visible, ◀ moves the highlight one button lower
+                    // When the lowest button is not highlighted, ◀ moves the highlight one button lower
                     // within the strip. The scan runs from the highest button down and selects the
                     // button just below the current one.
                     int check = 0;
@@ -1555,11 +1562,11 @@ namespace 오픈마켓판매자수집기.ViewModel
                     }
 
                     Page temp = new Page();
-                    // If no lower button was found, selection falls back to page 1.
+                    // If no lower button was found, selection falls back to the lowest button.
                     if (check != 2)
                     {
                         PageList[2].BackColor = "#eba903";
-                        StoreList = Allstores[0];
+                        StoreList = Allstores[Int32.Parse(PageList[2].IDX) - 1];
                     }
                 }
                 else
@@ -1567,7 +1574,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     #region TopList - 페이지 버튼 Over 처리
                     for (int i = 0; i < PageList.Count(); i++)
                         PageList[i].BackColor = "Transparent";
-                    // When page 1 is not yet visible, the strip slides back by one: the highest
+                    // Otherwise the strip slides back by one: the highest
                     // button is dropped and the page before the lowest is inserted and selected.
                     PageList.RemoveAt(PageList.Count - 3);
 
@@ -1585,10 +1592,10 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     Module_Main.ShowMessageBox("", "마지막 페이지입니다.", null, null);
                 }
-                else if (Int32.Parse(PageList[PageList.Count - 3].IDX) >= LastPage && PageList[PageList.Count - 3].BackColor != "#eba903")
+                else if (PageList[PageList.Count - 3].BackColor != "#eba903")
                 {
                     int check = 0;
-                    // ▶ mirrors ◀. When the last page is already visible, the highlight moves to
+                    // ▶ mirrors ◀. When the highest button is not highlighted, the highlight moves to
                     // the next button within the strip.
                     for (int i = 2; i <= PageList.Count() - 4; i++)
                     {

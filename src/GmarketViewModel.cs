@@ -982,7 +982,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                         });
                                         Module_Main._MainWindow.Dispatcher.Invoke(() =>
                                         {
-                                            SelIndex = StoreList.Count;
+                                            SelIndex = StoreList.Count - 1;
                                         });
                                     }
                                 }
@@ -1036,7 +1036,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                     });
                                     Module_Main._MainWindow.Dispatcher.Invoke(() =>
                                     {
-                                        SelIndex = StoreList.Count;
+                                        SelIndex = StoreList.Count - 1;
                                     });
                                 }
                             }
@@ -1061,7 +1061,9 @@ namespace 오픈마켓판매자수집기.ViewModel
             }
             catch (Exception e)
             {
-             
+                Module_Main.ShowMessageBox(null, "서버로부터 응답을 받던중 실패를 하였습니다. 잠시후 다시시도해주세요.");
+                SearchStateText = string.Empty;
+                StartCheck = false;
             }
         }
         /// <summary>
@@ -1075,7 +1077,7 @@ namespace 오픈마켓판매자수집기.ViewModel
         }
 
         /// <summary>
-        /// Adds dashes only to numbers without any: 11 digits split 3-4-4, 10 split 3-3-4, 9 split
+        /// Adds dashes only to numbers without any: 11 digits split 3-4-4, 10 split 3-3-4 (2-4-4 for 02), 9 split
         /// 2-3-4. "01012345678" becomes "010-1234-5678"; other lengths are returned trimmed.
         /// </summary>
         private string check_num(string num)
@@ -1087,10 +1089,10 @@ namespace 오픈마켓판매자수집기.ViewModel
             {
                 if (!num.Contains('-'))
                 {
-                    // The 11-digit test uses the untrimmed length, while the other two use the
-                    // trimmed value.
-                    if (num.Length == 11)
+                    if (_item.Length == 11)
                         _item = _item.Substring(0, 3) + "-" + _item.Substring(3, 4) + "-" + _item.Substring(7);
+                    else if (_item.Length == 10 && _item.StartsWith("02"))
+                        _item = _item.Substring(0, 2) + "-" + _item.Substring(2, 4) + "-" + _item.Substring(6);
                     else if (_item.Length == 10)
                         _item = _item.Substring(0, 3) + "-" + _item.Substring(3, 3) + "-" + _item.Substring(6);
                     else if (_item.Length == 9)
@@ -1259,9 +1261,12 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 .Replace("안산시", "안산")
                                 .Replace("용인시", "용인");
                             // Different spellings can shorten to the same key, such as "서울특별시" and
-                            // "서울시"; only the first spelling's count is kept, not the sum.
+                            // "서울시"; their counts are summed.
                             if (dic.ContainsKey(_key))
+                            {
+                                dic[_key] += Cnt;
                                 continue;
+                            }
 
                             dic.Add(_key, Cnt);
                         }
@@ -1398,6 +1403,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             catch (Exception E)
             {
                 Console.WriteLine(E.ToString());
+                Module_Main.ShowMessageBox(null, "추출내용을 저장하지 못했습니다. 파일이 열려 있는지 확인 후 다시시도해주세요.");
             }
 
         }
@@ -1418,15 +1424,15 @@ namespace 오픈마켓판매자수집기.ViewModel
             infoList.ForEach(c =>
             {
                 string text = string.Empty;
-                text += c.CompanyName + ",";
-                text += c.CEO + ",";
-                text += c.Cate + ",";
+                text += c.CompanyName.Replace(',', ' ').Trim() + ",";
+                text += c.CEO.Replace(',', ' ').Trim() + ",";
+                text += c.Cate.Replace(',', ' ').Trim() + ",";
                 text += c.URL + ",";
                 text += c.Tel + ",";
                 text += c.FAX + ",";
                 text += c.Email + ",";
-                // Commas in addresses are replaced with spaces because fields are not quoted; a
-                // comma in any other field would shift the columns.
+                // Commas in the names, category and address are replaced with spaces because fields
+                // are not quoted.
                 text += c.Addr.Replace(',', ' ').Trim() + ",";
 
                 text += "\n";
@@ -1598,7 +1604,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     Module_Main.ShowMessageBox("", "첫번째 페이지입니다.");
                 }
-                else if (int.Parse(PageList[2].IDX) <= 1 && PageList[2].BackColor != "#eba903")
+                else if (PageList[2].BackColor != "#eba903")
                 {
                     int Check = 0;
                     for (int i = PageList.Count() - 3; i >= 3; i--)
@@ -1626,7 +1632,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     if (!Check.Equals(2))
                     {
                         PageList[2].BackColor = "#eba903";
-                        StoreList = Allstores[0];
+                        StoreList = Allstores[int.Parse(PageList[2].IDX) - 1];
                     }
                 }
                 else
@@ -1654,7 +1660,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     Module_Main.ShowMessageBox("", "마지막 페이지입니다.");
                 }
-                else if (int.Parse(PageList[PageList.Count() - 3].IDX) >= LastPage && PageList[PageList.Count() - 3].BackColor != "#eba903")
+                else if (PageList[PageList.Count() - 3].BackColor != "#eba903")
                 {
                     int Check = 0;
                     for (int i = 2; i <= PageList.Count() - 4; i++)

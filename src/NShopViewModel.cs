@@ -928,7 +928,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                         });
                                         Module_Main._MainWindow.Dispatcher.Invoke(() =>
                                         {
-                                            SelIndex = StoreList.Count;
+                                            SelIndex = StoreList.Count - 1;
                                         });
                                     }
                                 }
@@ -994,7 +994,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                     });
                                     Module_Main._MainWindow.Dispatcher.Invoke(() =>
                                     {
-                                        SelIndex = StoreList.Count;
+                                        SelIndex = StoreList.Count - 1;
                                     });
                                 }
                             }
@@ -1015,13 +1015,16 @@ namespace 오픈마켓판매자수집기.ViewModel
             catch (ThreadAbortException) { }
             catch (Exception)
             {
+                Module_Main.ShowMessageBox(cont: "서버로부터 응답을 받던중 실패를 하였습니다. 잠시후 다시시도해주세요.");
+                SearchStateText = string.Empty;
+                StartCheck = false;
             }
             #endregion
         }
 
         /// <summary>
         /// Adds dashes to an undashed number by its length. "01012345678" gives "010-1234-5678", a
-        /// 10-digit number splits 3-3-4, and "021234567" gives "02-123-4567". A number that already
+        /// 10-digit number splits 3-3-4 (2-4-4 for 02), and "021234567" gives "02-123-4567". A number that already
         /// has a dash, or has another length, is returned trimmed and unchanged.
         /// </summary>
         string check_num(string num)
@@ -1033,7 +1036,8 @@ namespace 오픈마켓판매자수집기.ViewModel
             {
                 if (!num.Contains('-'))
                 {
-                    if (num.Length == 11) tmp_str = tmp_str.Substring(0, 3) + "-" + tmp_str.Substring(3, 4) + "-" + tmp_str.Substring(7);
+                    if (tmp_str.Length == 11) tmp_str = tmp_str.Substring(0, 3) + "-" + tmp_str.Substring(3, 4) + "-" + tmp_str.Substring(7);
+                    else if (tmp_str.Length == 10 && tmp_str.StartsWith("02")) tmp_str = tmp_str.Substring(0, 2) + "-" + tmp_str.Substring(2, 4) + "-" + tmp_str.Substring(6);
                     else if (tmp_str.Length == 10) tmp_str = tmp_str.Substring(0, 3) + "-" + tmp_str.Substring(3, 3) + "-" + tmp_str.Substring(6);
                     else if (tmp_str.Length == 9) tmp_str = tmp_str.Substring(0, 2) + "-" + tmp_str.Substring(2, 3) + "-" + tmp_str.Substring(5);
                 }
@@ -1259,9 +1263,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                                              .Replace("안양시", "안양")
                                              .Replace("안산시", "안산")
                                              .Replace("용인시", "용인");
-                        // When two spellings collapse to one name, only the count of the first one
-                        // seen is kept.
-                        if (shopping.ContainsKey(repcate)) continue;
+                        // When two spellings collapse to one name, their counts are added together.
+                        if (shopping.ContainsKey(repcate)) { shopping[repcate] += cnt; continue; }
                         shopping.Add(repcate, cnt);
                     }
 
@@ -1404,7 +1407,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     Module_Main.ShowMessageBox(cont: "저장할 항목이 없습니다.");
                 }
             }
-            catch (Exception e) { Console.WriteLine(e.ToString()); }
+            catch (Exception e) { Console.WriteLine(e.ToString()); Module_Main.ShowMessageBox(cont: "추출내용을 저장하지 못했습니다. 파일이 열려 있는지 확인 후 다시시도해주세요."); }
             #endregion
         }
 
@@ -1425,16 +1428,16 @@ namespace 오픈마켓판매자수집기.ViewModel
             {
                 string _temp = string.Empty;
 
-                _temp += info.Name + ",";
-                _temp += info.Cate + ",";
+                _temp += info.Name.Replace(',', ' ').Trim() + ",";
+                _temp += info.Cate.Replace(',', ' ').Trim() + ",";
                 _temp += info.Corp + ",";
                 _temp += info.URL + ",";
-                // Fields are not quoted, so the commas inside item counts and addresses are turned
-                // into spaces to keep the columns aligned.
+                // Fields are not quoted, so the commas inside names, categories, item counts and
+                // addresses are turned into spaces to keep the columns aligned.
                 _temp += info.ItemNum.Replace(',', ' ').Trim() + ",";
                 _temp += info.Rank + ",";
-                _temp += info.CompanyName + ",";
-                _temp += info.CEO + ",";
+                _temp += info.CompanyName.Replace(',', ' ').Trim() + ",";
+                _temp += info.CEO.Replace(',', ' ').Trim() + ",";
                 _temp += info.Tel + ",";
                 _temp += info.Addr.Replace(',', ' ').Trim() + ",";
                 _temp += info.Email + ",";
@@ -1686,7 +1689,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     Module_Main.ShowMessageBox("", "첫번째 페이지입니다.");
                     return;
                 }
-                else if (int.Parse(PageList[2].IDX) <= 1 && PageList[2].BackColor != "#eba903")
+                else if (PageList[2].BackColor != "#eba903")
                 {
                     int ee = 0;
                     for (int i = PageList.Count() - 3; i >= 3; i--)
@@ -1709,12 +1712,12 @@ namespace 오픈마켓판매자수집기.ViewModel
                     }
 
                     Page cnewp = new Page();
-                    // If no earlier button was found, the first button is highlighted and page 1
+                    // If no earlier button was found, the first button is highlighted and its page
                     // is shown.
                     if (ee != 2)
                     {
                         PageList[2].BackColor = "#eba903";
-                        StoreList = Allstores[0];
+                        StoreList = Allstores[int.Parse(PageList[2].IDX) - 1];
                     }
                 }
                 else
@@ -1738,7 +1741,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     Module_Main.ShowMessageBox("", "마지막 페이지입니다.");
                     return;
                 }
-                else if (int.Parse(PageList[PageList.Count() - 3].IDX) >= LastPage && PageList[PageList.Count() - 3].BackColor != "#eba903")
+                else if (PageList[PageList.Count() - 3].BackColor != "#eba903")
                 {
                     int ff = 0;
                     for (int i = 2; i <= PageList.Count() - 4; i++)

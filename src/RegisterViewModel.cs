@@ -203,6 +203,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             get { return _userPhoneNum; }
             set
             {
+                if (_userPhoneNum != value) { IsCert = false; OTP = string.Empty; }
                 _userPhoneNum = value;
                 OnPropertyChanged("userPhoneNum");
             }
@@ -402,7 +403,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             }
 
 
-            Regex regex = new Regex(@"[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?\.)+[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?");
+            Regex regex = new Regex(@"^[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?\.)+[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?$");
             Match match = regex.Match(userEmail);
             string[] temp = userEmail.Split('@');
             if (!match.Success || temp.Length > 2)

@@ -1063,7 +1063,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 // which follows the newest row.
                                 Module_Main._MainWindow.Dispatcher.Invoke(() =>
                                 {
-                                    SelIndex = StoreList.Count;
+                                    SelIndex = StoreList.Count - 1;
                                 });
                             }
                         }
@@ -1170,15 +1170,14 @@ namespace 오픈마켓판매자수집기.ViewModel
                             });
                             Module_Main._MainWindow.Dispatcher.Invoke(() =>
                             {
-                                SelIndex = StoreList.Count;
+                                SelIndex = StoreList.Count - 1;
                             });
                         }
                     }
                 }
 
                 // Reached only when every page has been read. Abort is caught below without a
-                // message. Any other exception also ends the run silently and leaves StartCheck
-                // and the state text as they were.
+                // message; any other exception ends the run with the failure message.
                 Module_Main.ShowMessageBox(null, "검색이 완료되었습니다.");
                 SearchStateText = "※ 추출완료";
                 StartCheck = false;
@@ -1188,6 +1187,9 @@ namespace 오픈마켓판매자수집기.ViewModel
             }
             catch (Exception)
             {
+                Module_Main.ShowMessageBox(null, "서버로부터 응답을 받던중 실패를 하였습니다. 잠시후 다시시도해주세요.");
+                SearchStateText = string.Empty;
+                StartCheck = false;
             }
         }
 
@@ -1207,7 +1209,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
         /// <summary>
         /// Inserts dashes into a digits-only phone string by its length: 11 gives 3-4-4, 10 gives
-        /// 3-3-4, 9 gives 2-3-4. For example "01012345678" becomes "010-1234-5678" and "021234567"
+        /// 3-3-4 (2-4-4 for 02), 9 gives 2-3-4. For example "01012345678" becomes "010-1234-5678" and "021234567"
         /// becomes "02-123-4567". Strings that already contain '-' or have any other length come
         /// back trimmed and otherwise unchanged.
         /// </summary>
@@ -1221,11 +1223,10 @@ namespace 오픈마켓판매자수집기.ViewModel
                 // the server sent.
                 if (!num.Contains('-'))
                 {
-                    // The 11 test reads the untrimmed argument, while the 10 and 9 tests read the
-                    // trimmed copy. A value padded with spaces can therefore reach a different
-                    // branch than its digit count suggests.
-                    if (num.Length == 11)
+                    if (notype_num.Length == 11)
                         notype_num = notype_num.Substring(0, 3) + '-' + notype_num.Substring(3, 4) + '-' + notype_num.Substring(7);
+                    else if (notype_num.Length == 10 && notype_num.StartsWith("02"))
+                        notype_num = notype_num.Substring(0, 2) + '-' + notype_num.Substring(2, 4) + '-' + notype_num.Substring(6);
                     else if (notype_num.Length == 10)
                         notype_num = notype_num.Substring(0, 3) + '-' + notype_num.Substring(3, 3) + '-' + notype_num.Substring(6);
                     else if (notype_num.Length == 9)
@@ -1364,9 +1365,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                                           select totalinfo).Count();
 
                             // Shortens region names for the labels. Different spellings can map to
-                            // one label, for example 서울특별시 and 서울시 both to 서울. Only the first such
-                            // spelling is kept, and the others' counts are dropped instead of
-                            // added.
+                            // one label, for example 서울특별시 and 서울시 both to 서울, and their counts
+                            // are added together.
                             string Data = Cate.Replace("서울특별시", "서울").Replace("서울시", "서울")
                                                      .Replace("충청북도", "충북").Replace("충청남도", "충남")
                                                      .Replace("경상남도", "경남").Replace("경상북도", "경북")
@@ -1382,7 +1382,10 @@ namespace 오픈마켓판매자수집기.ViewModel
                                                      .Replace("안산시", "안산").Replace("용인시", "용인");
 
                             if (dicCategoryCont.ContainsKey(Data))
+                            {
+                                dicCategoryCont[Data] += tmpCnt;
                                 continue;
+                            }
 
                             dicCategoryCont.Add(Data, tmpCnt);
                         }
@@ -1518,13 +1521,13 @@ namespace 오픈마켓판매자수집기.ViewModel
                 Excel(TempStore.ToList(), "[오픈마켓 판매자 수집기_통합수집_" + DateTime.Now.ToString(@"yyyyMMddHHmmss").Replace('.', ' ').Replace(':', ' ') + "] " + TempStore.Count.ToString() + "개",
                "구분,상호,대표자명,카테고리,URL,전화번호,팩스번호,이메일,사업자등록번호,주소,통신판매업번호\n");
             }
-            catch (Exception ex) { Console.WriteLine(ex.ToString()); }
+            catch (Exception ex) { Console.WriteLine(ex.ToString()); Module_Main.ShowMessageBox(null, "추출내용을 저장하지 못했습니다. 파일이 열려 있는지 확인 후 다시시도해주세요."); }
         }
 
         /// <summary>
         /// Writes a header and one line per row in the system ANSI code page, with
-        /// Encoding.Default. Commas in CEO and address become spaces, and the other fields are
-        /// written unquoted. Dots and '*' are removed from the file name before ".csv" is added.
+        /// Encoding.Default. Commas in company name, CEO, category and address become spaces, and
+        /// the fields are written unquoted. Dots and '*' are removed from the file name before ".csv" is added.
         /// </summary>
         public void Excel(List<Totalinfo> infoList, string filename, string columNames)
         {
@@ -1539,11 +1542,11 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                 outstr += info.Type + ",";
 
-                outstr += info.CompanyName + ",";
+                outstr += info.CompanyName.Replace(',', ' ').Trim() + ",";
 
                 outstr += info.CEO.Replace(',', ' ').Trim() + ",";
 
-                outstr += info.Cate + ",";
+                outstr += info.Cate.Replace(',', ' ').Trim() + ",";
 
                 outstr += info.URL + ",";
 
@@ -1776,7 +1779,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     Module_Main.ShowMessageBox("", "첫번째 페이지입니다.");
                     return;
                 }
-                else if (Int32.Parse(PageList[2].IDX) <= 1 && PageList[2].BackColor != "#eba903")
+                else if (PageList[2].BackColor != "#eba903")
                 {
                     int test = 0;
                     for (int i = PageList.Count() - 3; i >= 3; i--)
@@ -1798,11 +1801,11 @@ namespace 오픈마켓판매자수집기.ViewModel
                         }
                     }
 
-                    // With nothing found to the left, page 1 becomes current.
+                    // With nothing found to the left, the first number shown becomes current.
                     if (test != 2)
                     {
                         PageList[2].BackColor = "#eba903";
-                        StoreList = Allstores[0];
+                        StoreList = Allstores[Int32.Parse(PageList[2].IDX) - 1];
                     }
                     return;
                 }
@@ -1829,7 +1832,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     Module_Main.ShowMessageBox("", "마지막 페이지입니다.");
                     return;
                 }
-                else if (Int32.Parse(PageList[PageList.Count() - 3].IDX) >= LastPage && PageList[PageList.Count() - 3].BackColor != "#eba903")
+                else if (PageList[PageList.Count() - 3].BackColor != "#eba903")
                 {
                     int test = 0;
                     for (int i = 2; i <= PageList.Count() - 4; i++)
