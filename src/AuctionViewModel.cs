@@ -914,7 +914,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     // The query string is stored in url because each page request below reuses it
                     // with &pagenum added.
-                    jss = WebControllor.ServerSender("http://seller-data.example/lib/control.siso", url = string.Format("&dbControl={0}&keyword={1}&word={2}&keyword2={3}&word2={4}&keyword3={5}&word3={6}", "setMallDataListCnt", "od_class", "옥션", "od_cate", comboboxText, "od_mall", KeyWord));
+                    jss = WebControllor.ServerSender("http://seller-data.example/lib/control.siso", url = string.Format("&dbControl={0}&keyword={1}&word={2}&keyword2={3}&word2={4}&keyword3={5}&word3={6}", "setMallDataListCnt", "od_class", "옥션", "od_cate", comboboxText, "od_mall", System.Web.HttpUtility.UrlEncode(KeyWord)));
                 }
 
                 if (jss != null)

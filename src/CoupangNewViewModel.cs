@@ -35,7 +35,7 @@ namespace 오픈마켓판매자수집기.ViewModel
         #endregion
 
         #region 프로퍼티
-        public string Name => "CoupangViewModel";
+        public string Name => "CoupangNewViewModel";
 
         private string _ChartColumnWidth = "0";
         public string ChartColumnWidth
@@ -834,10 +834,10 @@ namespace 오픈마켓판매자수집기.ViewModel
                     foreach (var item in obj["data"]) {
                         // 상호명이 없고 대표자 명도 없는것은 건너뜁니다.
                         if (item["name"].ToString().Equals(string.Empty) && item["ceo"].ToString().Equals(string.Empty)) continue;
-                        // The corporation filter keeps a row only when its name contains "(주)" or
+                        // The corporation filter keeps a row only when its name contains "(주)", "㈜" or
                         // "주식회사".
                         if (CorpChecked) {
-                            if (!item["name"].ToString().Contains("(주)") && !item["name"].ToString().Contains("주식회사")) {
+                            if (!item["name"].ToString().Contains("(주)") && !item["name"].ToString().Contains("㈜") && !item["name"].ToString().Contains("주식회사")) {
                                 continue;
                             }
                         }
@@ -1192,8 +1192,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                     GuComboboxIndex = 0;
                     // Dates go back to two days ago. Both setters run DateSelected, which allows
                     // that day.
-                    SDate = System.DateTime.Now.AddDays(-2).ToString("yyyy-MM-dd");
                     EDate = System.DateTime.Now.AddDays(-2).ToString("yyyy-MM-dd");
+                    SDate = System.DateTime.Now.AddDays(-2).ToString("yyyy-MM-dd");
                     lv.Clear();
                     TempStore.Clear();
                     PageList = new ObservableCollection<Page>();

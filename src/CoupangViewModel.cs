@@ -814,9 +814,9 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                         if (CorpChecked)
                         {
-                            // When the corporation filter is on, only names containing "(주)" or
+                            // When the corporation filter is on, only names containing "(주)", "㈜" or
                             // "주식회사" are kept.
-                            if (!s["name"].ToString().Contains("(주)") && !s["name"].ToString().Contains("주식회사"))
+                            if (!s["name"].ToString().Contains("(주)") && !s["name"].ToString().Contains("㈜") && !s["name"].ToString().Contains("주식회사"))
                                 continue;
                         }
 

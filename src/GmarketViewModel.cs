@@ -73,7 +73,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             Back_thr.Start();
 
         }
-        public string Name { get { return "AuctionViewModel"; } }
+        public string Name { get { return "GmarketViewModel"; } }
         #region 테이블 데이터 삽입
 
         int _cnt = 0;
@@ -826,7 +826,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 // and the server-failure message is shown.
                 if (idx == (int)THREAD_STATE.Woker3_4)
                 {
-                    jobject_str = $"&dbControl={"setMallDataListCnt"}&keyword={"od_class"}&word={"지마켓"}&keyword2={"od_cate"}&word2={od_cate}&keyword3={"od_mall"}&word3={str_title}";
+                    jobject_str = $"&dbControl={"setMallDataListCnt"}&keyword={"od_class"}&word={"지마켓"}&keyword2={"od_cate"}&word2={od_cate}&keyword3={"od_mall"}&word3={System.Web.HttpUtility.UrlEncode(str_title)}";
                     jobject = WebControllor.ServerSender("http://sellerdata.example/lib/control.siso", jobject_str);
                 }
 
@@ -907,7 +907,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                                     if (((object)token["od_mall"]).ToString().Contains("(주)") ||
                                         ((object)token["od_mall"]).ToString().Contains("(주") ||
                                         ((object)token["od_mall"]).ToString().Contains("주)") ||
-                                        ((object)token["od_mall"]).ToString().Contains("주식회사"))
+                                        ((object)token["od_mall"]).ToString().Contains("주식회사") ||
+                                        ((object)token["od_mall"]).ToString().Contains("㈜"))
                                     {
                                         Counts++;
                                         Gmarketinfo Cmarketinfo = new Gmarketinfo();

@@ -785,7 +785,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     // The query string is kept in search_random so that each page request below
                     // reuses it with an added pagenum.
-                    res = WebControllor.ServerSender("http://collector-server.example/lib/control.siso", search_random = string.Format("&dbControl={0}&keyword={1}&word={2}&keyword2={3}&word2={4}&keyword3={5}&word3={6}&SDATE={7}&EDATE={8}", "setMallDataListCnt", "od_class", "N샵", "od_cate", Category, "od_mall", SearchTitle, DateTime.Parse(this.SDate).ToString("yyyy-MM-dd"), DateTime.Parse(this.EDate).ToString("yyyy-MM-dd")));
+                    res = WebControllor.ServerSender("http://collector-server.example/lib/control.siso", search_random = string.Format("&dbControl={0}&keyword={1}&word={2}&keyword2={3}&word2={4}&keyword3={5}&word3={6}&SDATE={7}&EDATE={8}", "setMallDataListCnt", "od_class", "N샵", "od_cate", Category, "od_mall", System.Web.HttpUtility.UrlEncode(SearchTitle), DateTime.Parse(this.SDate).ToString("yyyy-MM-dd"), DateTime.Parse(this.EDate).ToString("yyyy-MM-dd")));
                 }
 
                 if (res != null)
@@ -839,7 +839,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 {
                                     // Incorporated sellers are recognised by any of these markers
                                     // in the company name, including a bracket left half-open.
-                                    if (((object)token["od_mall"]).ToString().Contains("(주)") || ((object)token["od_mall"]).ToString().Contains("(주") || ((object)token["od_mall"]).ToString().Contains("주)") || ((object)token["od_mall"]).ToString().Contains("주식회사"))
+                                    if (((object)token["od_mall"]).ToString().Contains("(주)") || ((object)token["od_mall"]).ToString().Contains("(주") || ((object)token["od_mall"]).ToString().Contains("주)") || ((object)token["od_mall"]).ToString().Contains("주식회사") || ((object)token["od_mall"]).ToString().Contains("㈜"))
                                     {
                                         now_cnt++;
                                         NShopinfo store = new NShopinfo();
@@ -1347,11 +1347,12 @@ namespace 오픈마켓판매자수집기.ViewModel
                 Product.Clear();
                 DateTime date = DateTime.Now;
                 date = date.AddDays(-2);
-                // Going through the setters runs DateSelected on the restored dates.
-                SDate = date.ToString("yyyy-MM-dd");
+                // Going through the setters runs DateSelected on the restored dates; the end date
+                // goes first, so the start date is never checked against an older end date.
+                EDate = date.ToString("yyyy-MM-dd");
                 date = DateTime.Now;
                 date = date.AddDays(-2);
-                EDate = date.ToString("yyyy-MM-dd");
+                SDate = date.ToString("yyyy-MM-dd");
                 SerachTitle = string.Empty;
                 CorpChecked = false;
                 TelChecked = false;

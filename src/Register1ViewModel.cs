@@ -7,7 +7,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 {
     public class Register1ViewModel : ObservableObject, IPageViewModel
     {
-        public string Name => "RegisterViewModel";
+        public string Name => "Register1ViewModel";
 
         public MainWindowModel _mainWindowViewModel;
 

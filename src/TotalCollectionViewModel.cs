@@ -854,7 +854,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     "od_cate", temp, "od_mall", HttpUtility.UrlEncode(Keyword)));
 
                     // The second source is fetched once on its own thread, page 1 only, keyed by
-                    // the raw search text. page++ runs after the call and is not used again.
+                    // the encoded search text. page++ runs after the call and is not used again.
                     int page = 1;
                     CoupangThr = new Thread(() =>
                     {
@@ -863,7 +863,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                             jObject2 = WebControllor.ServerSender(
                              "http://storedb.example/lib/control.siso",
                              send_data2 = String.Format("&dbControl={0}&si={1}&gu={2}&name={3}&p={4}",
-                             "getSmartstoreinfoData", string.Empty, string.Empty, Keyword, page.ToString()));
+                             "getSmartstoreinfoData", string.Empty, string.Empty, HttpUtility.UrlEncode(Keyword), page.ToString()));
                             page++;
                         }
                         catch
@@ -938,16 +938,18 @@ namespace 오픈마켓판매자수집기.ViewModel
                         // rows are merged once.
                         if (temp.Contains("전체") || temp.Equals(string.Empty))
                         {
-                            // jObject2 is still null when the second thread has not finished yet.
-                            // The run then stops with a "still loading" message and no completion
-                            // notice.
+                            // The second thread is waited for; jObject2 is still null when its request
+                            // failed, and the run then stops with the failure message.
+                            CoupangThr.Join();
                             try
                             {
                                 JArray arr = jObject2["data"] as JArray;
                             }
                             catch
                             {
-                                Module_Main.ShowMessageBox(null, "데이터 로드 중입니다. 다시 시도해주세요.");
+                                Module_Main.ShowMessageBox(null, "서버로부터 응답을 받던중 실패를 하였습니다. 잠시후 다시시도해주세요.");
+                                SearchStateText = string.Empty;
+                                StartCheck = false;
                                 return;
                             }
                             foreach (JToken Token in jObject2["data"])
@@ -974,13 +976,14 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 }
 
                                 // Incorporated-company filter: the name must contain a (주) mark,
-                                // in full or half, or the word 주식회사.
+                                // in full or half, the sign ㈜ or the word 주식회사.
                                 if (CorpChecked)
                                 {
                                     if (!(Token["name"].ToString().Contains("(주)")
                                         || Token["name"].ToString().Contains("(주")
                                         || Token["name"].ToString().Contains("주)")
-                                        || Token["name"].ToString().Contains("주식회사")))
+                                        || Token["name"].ToString().Contains("주식회사")
+                                        || Token["name"].ToString().Contains("㈜")))
                                         continue;
                                 }
 
@@ -1092,7 +1095,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                             if (CorpChecked)
                             {
-                                if (!(Token["od_mall"].ToString().Contains("(주)") || Token["od_mall"].ToString().Contains("(주") || Token["od_mall"].ToString().Contains("주)") || Token["od_mall"].ToString().Contains("주식회사")))
+                                if (!(Token["od_mall"].ToString().Contains("(주)") || Token["od_mall"].ToString().Contains("(주") || Token["od_mall"].ToString().Contains("주)") || Token["od_mall"].ToString().Contains("주식회사") || Token["od_mall"].ToString().Contains("㈜")))
                                     continue;
                             }
 
