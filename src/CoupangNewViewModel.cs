@@ -668,6 +668,8 @@ namespace 오픈마켓판매자수집기.ViewModel
         /// </summary>
         void CoupangExe()
         {
+            // The city list is not loaded (yet, or its request failed), so there is no region to read.
+            if (SiComboboxList.Count == 0) { Module_Main.ShowMessageBox(null, "서버로부터 응답을 받던중 실패를 하였습니다. 잠시후 다시시도해주세요."); return; }
             // A new search clears the current results, so the user must confirm first when rows
             // are already shown.
             if (StoreList.Count > 0) {
