@@ -1030,7 +1030,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                             Module_Main._MainWindow.Dispatcher.Invoke(() => {
                                 S2.Add(new RowSeries {
                                     Title = item.Key,
-                                    Values = new ChartValues<ObservableValue> { new ObservableValue((double)item.Value) },
+                                    Values = new ChartValues<ObservableValue> { new ObservableValue(item.Value) },
                                     LabelPoint = chartPoint => string.Format("{1}({0})", chartPoint.X, item.Key),
                                     DataLabels = true,
                                     FontWeight = FontWeights.Regular,
@@ -1050,7 +1050,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     Module_Main._MainWindow.Dispatcher.Invoke(() => {
                         S2.Add(new RowSeries {
                             Title = "기타",
-                            Values = new ChartValues<ObservableValue> { new ObservableValue((double)sum) },
+                            Values = new ChartValues<ObservableValue> { new ObservableValue(sum) },
                             LabelPoint = chartPoint => string.Format("기타({0})", chartPoint.X),
                             DataLabels = true,
                             FontWeight = FontWeights.Regular,

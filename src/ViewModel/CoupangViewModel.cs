@@ -462,15 +462,15 @@ namespace 오픈마켓판매자수집기.ViewModel
             // add up to 0.92. For example, a 1000-pixel window gives the URL column 0.82 × 1000 ×
             // 0.17 = 139.4.
             double Width = Module_Main._MainWindow.ActualWidth;
-            double SizeWidth = (double)0.82 * Width;
-            CompyNameWidth = ((double)(SizeWidth * 0.06)).ToString();
-            CEOWidth = ((double)(SizeWidth * 0.08)).ToString();
-            WorkNumWidth = ((double)(SizeWidth * 0.13)).ToString();
-            WebNumWidth = ((double)(SizeWidth * 0.13)).ToString();
-            TelWidth = ((double)(SizeWidth * 0.11)).ToString();
-            EmailWidth = ((double)(SizeWidth * 0.11)).ToString();
-            AddrWidth = ((double)(SizeWidth * 0.13)).ToString();
-            URLWidth = ((double)(SizeWidth * 0.17)).ToString();
+            double SizeWidth = 0.82 * Width;
+            CompyNameWidth = (SizeWidth * 0.06).ToString();
+            CEOWidth = (SizeWidth * 0.08).ToString();
+            WorkNumWidth = (SizeWidth * 0.13).ToString();
+            WebNumWidth = (SizeWidth * 0.13).ToString();
+            TelWidth = (SizeWidth * 0.11).ToString();
+            EmailWidth = (SizeWidth * 0.11).ToString();
+            AddrWidth = (SizeWidth * 0.13).ToString();
+            URLWidth = (SizeWidth * 0.17).ToString();
         }
 
         #region ChartMapCommand
@@ -1075,7 +1075,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 S2.Add(new RowSeries
                                 {
                                     Title = item.Key,
-                                    Values = new ChartValues<LiveCharts.Defaults.ObservableValue> { new LiveCharts.Defaults.ObservableValue((double)item.Value) },
+                                    Values = new ChartValues<LiveCharts.Defaults.ObservableValue> { new LiveCharts.Defaults.ObservableValue(item.Value) },
                                     LabelPoint = chartPoint => string.Format("{1}({0})", chartPoint.X, item.Key),
                                     DataLabels = true,
                                     FontWeight = FontWeights.Regular,
@@ -1098,7 +1098,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         S2.Add(new RowSeries
                         {
                             Title = "기타",
-                            Values = new ChartValues<LiveCharts.Defaults.ObservableValue> { new LiveCharts.Defaults.ObservableValue((double)sum) },
+                            Values = new ChartValues<LiveCharts.Defaults.ObservableValue> { new LiveCharts.Defaults.ObservableValue(sum) },
                             LabelPoint = chartPoint => string.Format("기타({0})", chartPoint.X),
                             DataLabels = true,
                             FontWeight = FontWeights.Regular,

@@ -39,9 +39,9 @@ namespace 오픈마켓판매자수집기.ViewModel
                     {
                           // Sellers with an empty category would add a blank item, so they are
                           // left out of the list.
-                          if (!((object)read["od_cate"]).ToString().Equals(string.Empty))
+                          if (!read["od_cate"].ToString().Equals(string.Empty))
                         {
-                            Sort_STR.Add(((object)read["od_cate"]).ToString());
+                            Sort_STR.Add(read["od_cate"].ToString());
                         }
                     }
                     Sort_STR.Sort();
@@ -837,9 +837,9 @@ namespace 오픈마켓판매자수집기.ViewModel
                     // worker state, "total" and "maxpageno" for this one.
                     if (idx == (int)THREAD_STATE.Woker5_4)
                     {
-                        if (((object)jobject["result"]).ToString().Equals("Y"))
+                        if (jobject["result"].ToString().Equals("Y"))
                         {
-                            MAX = int.Parse(((object)jobject["totalpage"]).ToString());
+                            MAX = int.Parse(jobject["totalpage"].ToString());
                         }
                         else
                         {
@@ -852,10 +852,10 @@ namespace 오픈마켓판매자수집기.ViewModel
                     else
                     {
 
-                        if (((object)jobject["result"]).ToString().Equals("Y"))
+                        if (jobject["result"].ToString().Equals("Y"))
                         {
-                            _TotalCnt = int.Parse(((object)jobject["total"]).ToString());
-                            MAX = int.Parse(((object)jobject["maxpageno"]).ToString());
+                            _TotalCnt = int.Parse(jobject["total"].ToString());
+                            MAX = int.Parse(jobject["maxpageno"].ToString());
                         }
                         // A count response without result "Y" leaves _TotalCnt at 0 and is
                         // reported as no results.
@@ -890,7 +890,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                         // or 017 pass the mobile filter; a number shorter than
                                         // three characters throws in Substring and is skipped by
                                         // the catch.
-                                        if (!((object)token["od_tel"]).ToString().Substring(0, 3).Contains("010") && !((object)token["od_tel"]).ToString().Substring(0, 3).Contains("011") && !((object)token["od_tel"]).ToString().Substring(0, 3).Contains("017"))
+                                        if (!token["od_tel"].ToString().Substring(0, 3).Contains("010") && !token["od_tel"].ToString().Substring(0, 3).Contains("011") && !token["od_tel"].ToString().Substring(0, 3).Contains("017"))
                                             continue;
                                     }
                                     catch
@@ -904,22 +904,22 @@ namespace 오픈마켓판매자수집기.ViewModel
                                     // A company counts as incorporated if its name holds any of
                                     // these markers, including half-open forms such as "(주" or
                                     // "주)".
-                                    if (((object)token["od_mall"]).ToString().Contains("(주)") ||
-                                        ((object)token["od_mall"]).ToString().Contains("(주") ||
-                                        ((object)token["od_mall"]).ToString().Contains("주)") ||
-                                        ((object)token["od_mall"]).ToString().Contains("주식회사") ||
-                                        ((object)token["od_mall"]).ToString().Contains("㈜"))
+                                    if (token["od_mall"].ToString().Contains("(주)") ||
+                                        token["od_mall"].ToString().Contains("(주") ||
+                                        token["od_mall"].ToString().Contains("주)") ||
+                                        token["od_mall"].ToString().Contains("주식회사") ||
+                                        token["od_mall"].ToString().Contains("㈜"))
                                     {
                                         Counts++;
                                         Gmarketinfo Cmarketinfo = new Gmarketinfo();
-                                        Cmarketinfo.CompanyName = StrToHighpon(((object)token["od_mall"]).ToString());
-                                        Cmarketinfo.CEO = StrToHighpon(((object)token["od_ceo_name"]).ToString());
-                                        Cmarketinfo.Cate = StrToHighpon(((object)token["od_cate"]).ToString());
-                                        Cmarketinfo.URL = StrToHighpon(((object)token["od_url"]).ToString());
-                                        Cmarketinfo.Tel = StrToHighpon(check_num(((object)token["od_tel"]).ToString()));
-                                        Cmarketinfo.FAX = StrToHighpon(((object)token["od_fax"]).ToString());
-                                        Cmarketinfo.Email = StrToHighpon(((object)token["od_email"]).ToString());
-                                        Cmarketinfo.Addr = StrToHighpon(((object)token["od_addr"]).ToString());
+                                        Cmarketinfo.CompanyName = StrToHighpon(token["od_mall"].ToString());
+                                        Cmarketinfo.CEO = StrToHighpon(token["od_ceo_name"].ToString());
+                                        Cmarketinfo.Cate = StrToHighpon(token["od_cate"].ToString());
+                                        Cmarketinfo.URL = StrToHighpon(token["od_url"].ToString());
+                                        Cmarketinfo.Tel = StrToHighpon(check_num(token["od_tel"].ToString()));
+                                        Cmarketinfo.FAX = StrToHighpon(token["od_fax"].ToString());
+                                        Cmarketinfo.Email = StrToHighpon(token["od_email"].ToString());
+                                        Cmarketinfo.Addr = StrToHighpon(token["od_addr"].ToString());
 
                                         // SearchCount is derived from TempStore before the row is
                                         // added, so it is one ahead of the list until the Invoke
@@ -991,14 +991,14 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 {
                                     Counts++;
                                     Gmarketinfo Cmarketinfo = new Gmarketinfo();
-                                    Cmarketinfo.CompanyName = StrToHighpon(((object)token["od_mall"]).ToString());
-                                    Cmarketinfo.CEO = StrToHighpon(((object)token["od_ceo_name"]).ToString());
-                                    Cmarketinfo.Cate = StrToHighpon(((object)token["od_cate"]).ToString());
-                                    Cmarketinfo.URL = StrToHighpon(((object)token["od_url"]).ToString());
-                                    Cmarketinfo.Tel = StrToHighpon(check_num(((object)token["od_tel"]).ToString()));
-                                    Cmarketinfo.FAX = StrToHighpon(((object)token["od_fax"]).ToString());
-                                    Cmarketinfo.Email = StrToHighpon(((object)token["od_email"]).ToString());
-                                    Cmarketinfo.Addr = StrToHighpon(((object)token["od_addr"]).ToString());
+                                    Cmarketinfo.CompanyName = StrToHighpon(token["od_mall"].ToString());
+                                    Cmarketinfo.CEO = StrToHighpon(token["od_ceo_name"].ToString());
+                                    Cmarketinfo.Cate = StrToHighpon(token["od_cate"].ToString());
+                                    Cmarketinfo.URL = StrToHighpon(token["od_url"].ToString());
+                                    Cmarketinfo.Tel = StrToHighpon(check_num(token["od_tel"].ToString()));
+                                    Cmarketinfo.FAX = StrToHighpon(token["od_fax"].ToString());
+                                    Cmarketinfo.Email = StrToHighpon(token["od_email"].ToString());
+                                    Cmarketinfo.Addr = StrToHighpon(token["od_addr"].ToString());
 
 
                                     SearchCount = (TempStore.Count + 1).ToString();

@@ -119,9 +119,9 @@ namespace 오픈마켓판매자수집기.ViewModel
                     foreach (var item in res["data"])
                     {
                         // Empty category names are left out of the list.
-                        if (!((object)item["od_cate"]).ToString().Equals(string.Empty))
+                        if (!item["od_cate"].ToString().Equals(string.Empty))
                         {
-                            Sort_STR.Add(((object)item["od_cate"]).ToString());
+                            Sort_STR.Add(item["od_cate"].ToString());
                         }
                     }
 
@@ -794,17 +794,17 @@ namespace 오픈마켓판매자수집기.ViewModel
                     // otherwise the search ends with a no-results message.
                     if (idx == 5)
                     {
-                        if (((object)res["result"]).ToString().Equals("Y"))
+                        if (res["result"].ToString().Equals("Y"))
                         {
-                            TotalPage = int.Parse(((object)res["totalpage"]).ToString());
+                            TotalPage = int.Parse(res["totalpage"].ToString());
                         }
                         else { Module_Main.ShowMessageBox(cont: "검색결과가 없습니다."); SearchStateText = string.Empty; StartCheck = false; return; }
                     }
                     else
                     {
-                        if (((object)res["result"]).ToString().Equals("Y")) {
-                            TotalCnt = int.Parse(((object)res["total"]).ToString());
-                            TotalPage = int.Parse(((object)res["maxpageno"]).ToString());
+                        if (res["result"].ToString().Equals("Y")) {
+                            TotalCnt = int.Parse(res["total"].ToString());
+                            TotalPage = int.Parse(res["maxpageno"].ToString());
                         }
 
                         if (TotalCnt < 1) { Module_Main.ShowMessageBox(cont: "검색결과가 없습니다."); SearchStateText = string.Empty; StartCheck = false; return; }
@@ -830,7 +830,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                         // the first three characters of the phone number contain
                                         // 010, 011 or 017. A number shorter than three characters
                                         // throws in Substring and is skipped by the catch.
-                                        if (!((object)token["od_tel"]).ToString().Substring(0, 3).Contains("010") && !((object)token["od_tel"]).ToString().Substring(0, 3).Contains("011") && !((object)token["od_tel"]).ToString().Substring(0, 3).Contains("017")) { continue; }
+                                        if (!token["od_tel"].ToString().Substring(0, 3).Contains("010") && !token["od_tel"].ToString().Substring(0, 3).Contains("011") && !token["od_tel"].ToString().Substring(0, 3).Contains("017")) { continue; }
                                     }
                                     catch { continue; }
                                 }
@@ -839,38 +839,38 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 {
                                     // Incorporated sellers are recognised by any of these markers
                                     // in the company name, including a bracket left half-open.
-                                    if (((object)token["od_mall"]).ToString().Contains("(주)") || ((object)token["od_mall"]).ToString().Contains("(주") || ((object)token["od_mall"]).ToString().Contains("주)") || ((object)token["od_mall"]).ToString().Contains("주식회사") || ((object)token["od_mall"]).ToString().Contains("㈜"))
+                                    if (token["od_mall"].ToString().Contains("(주)") || token["od_mall"].ToString().Contains("(주") || token["od_mall"].ToString().Contains("주)") || token["od_mall"].ToString().Contains("주식회사") || token["od_mall"].ToString().Contains("㈜"))
                                     {
                                         now_cnt++;
                                         NShopinfo store = new NShopinfo();
-                                        store.Name = StrToHighpon(((object)token["od_mall_name"]).ToString());
-                                        store.Cate = StrToHighpon(((object)token["od_cate"]).ToString());
-                                        store.Corp = StrToHighpon(((object)token["od_com_is"]).ToString());
-                                        store.URL = StrToHighpon(((object)token["od_url"]).ToString());
+                                        store.Name = StrToHighpon(token["od_mall_name"].ToString());
+                                        store.Cate = StrToHighpon(token["od_cate"].ToString());
+                                        store.Corp = StrToHighpon(token["od_com_is"].ToString());
+                                        store.URL = StrToHighpon(token["od_url"].ToString());
                                         // Numeric item counts get thousands separators, so 12345
                                         // becomes "12,345". Anything that does not parse as int is
                                         // kept as sent.
-                                        try { store.ItemNum = StrToHighpon(string.Format("{0:n0}", int.Parse(((object)token["od_cnt"]).ToString()))); } catch { store.ItemNum = StrToHighpon(((object)token["od_cnt"]).ToString()); }
+                                        try { store.ItemNum = StrToHighpon(string.Format("{0:n0}", int.Parse(token["od_cnt"].ToString()))); } catch { store.ItemNum = StrToHighpon(token["od_cnt"].ToString()); }
                                         // Known level codes are mapped to display labels. An
                                         // unknown code is shown raw, or as "-" when blank.
-                                        if (((object)token["od_mall_level"]).ToString().Trim().Equals("SEED")) store.Rank = "일반";
-                                        else if (((object)token["od_mall_level"]).ToString().Trim().Equals("POWER")) store.Rank = "파워";
-                                        else if (((object)token["od_mall_level"]).ToString().Trim().Equals("BPOWER")) store.Rank = "빅파워";
-                                        else if (((object)token["od_mall_level"]).ToString().Trim().Equals("PREMINUM")) store.Rank = "프리미엄";
-                                        else if (((object)token["od_mall_level"]).ToString().Trim().Equals("PLATINUM")) store.Rank = "플래티넘";
-                                        else store.Rank = StrToHighpon(((object)token["od_mall_level"]).ToString());
-                                        store.CompanyName = StrToHighpon(((object)token["od_mall"]).ToString());
-                                        store.CEO = StrToHighpon(((object)token["od_ceo_name"]).ToString());
+                                        if (token["od_mall_level"].ToString().Trim().Equals("SEED")) store.Rank = "일반";
+                                        else if (token["od_mall_level"].ToString().Trim().Equals("POWER")) store.Rank = "파워";
+                                        else if (token["od_mall_level"].ToString().Trim().Equals("BPOWER")) store.Rank = "빅파워";
+                                        else if (token["od_mall_level"].ToString().Trim().Equals("PREMINUM")) store.Rank = "프리미엄";
+                                        else if (token["od_mall_level"].ToString().Trim().Equals("PLATINUM")) store.Rank = "플래티넘";
+                                        else store.Rank = StrToHighpon(token["od_mall_level"].ToString());
+                                        store.CompanyName = StrToHighpon(token["od_mall"].ToString());
+                                        store.CEO = StrToHighpon(token["od_ceo_name"].ToString());
                                         // The word "메일", commas and dots are removed before
                                         // formatting, so only the bare number reaches check_num.
-                                        store.Tel = StrToHighpon(check_num(((object)token["od_tel"]).ToString().Replace("메일", "").Replace(",", "").Replace(".", "").Trim()));
-                                        store.Addr = StrToHighpon(((object)token["od_addr"]).ToString());
-                                        store.Email = StrToHighpon(((object)token["od_email"]).ToString());
-                                        store.WorkNum = StrToHighpon(((object)token["od_ein"]).ToString().Replace("(우", "").Trim());
-                                        store.WebNum = StrToHighpon(((object)token["od_tong_number"]).ToString());
+                                        store.Tel = StrToHighpon(check_num(token["od_tel"].ToString().Replace("메일", "").Replace(",", "").Replace(".", "").Trim()));
+                                        store.Addr = StrToHighpon(token["od_addr"].ToString());
+                                        store.Email = StrToHighpon(token["od_email"].ToString());
+                                        store.WorkNum = StrToHighpon(token["od_ein"].ToString().Replace("(우", "").Trim());
+                                        store.WebNum = StrToHighpon(token["od_tong_number"].ToString());
                                         // Only the date part before the first space is parsed. The
                                         // row is shown as yy-MM-dd, for example 24-03-05.
-                                        DateTime date = Convert.ToDateTime(StringHelper.strSplit(((object)token["od_regdate"]).ToString(), " ")[0]);
+                                        DateTime date = Convert.ToDateTime(StringHelper.strSplit(token["od_regdate"].ToString(), " ")[0]);
                                         store.Date = date.ToString("yy-MM-dd");
 
                                         // SearchCount is computed before TempStore.Add runs on the
@@ -936,25 +936,25 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 {
                                     now_cnt++;
                                     NShopinfo store = new NShopinfo();
-                                    store.Name = StrToHighpon(((object)token["od_mall_name"]).ToString());
-                                    store.Cate = StrToHighpon(((object)token["od_cate"]).ToString());
-                                    store.Corp = StrToHighpon(((object)token["od_com_is"]).ToString());
-                                    store.URL = StrToHighpon(((object)token["od_url"]).ToString());
-                                    try { store.ItemNum = StrToHighpon(string.Format("{0:n0}", int.Parse(((object)token["od_cnt"]).ToString()))); } catch { store.ItemNum = StrToHighpon(((object)token["od_cnt"]).ToString()); }
-                                    if (((object)token["od_mall_level"]).ToString().Trim().Equals("SEED")) store.Rank = "일반";
-                                    else if (((object)token["od_mall_level"]).ToString().Trim().Equals("POWER")) store.Rank = "파워";
-                                    else if (((object)token["od_mall_level"]).ToString().Trim().Equals("BPOWER")) store.Rank = "빅파워";
-                                    else if (((object)token["od_mall_level"]).ToString().Trim().Equals("PREMINUM")) store.Rank = "프리미엄";
-                                    else if (((object)token["od_mall_level"]).ToString().Trim().Equals("PLATINUM")) store.Rank = "플래티넘";
-                                    else store.Rank = StrToHighpon(((object)token["od_mall_level"]).ToString());
-                                    store.CompanyName = StrToHighpon(((object)token["od_mall"]).ToString());
-                                    store.CEO = StrToHighpon(((object)token["od_ceo_name"]).ToString());
-                                    store.Tel = StrToHighpon(check_num(((object)token["od_tel"]).ToString().Replace("메일", "").Replace(",", "").Replace(".", "").Trim()));
-                                    store.Addr = StrToHighpon(((object)token["od_addr"]).ToString());
-                                    store.Email = StrToHighpon(((object)token["od_email"]).ToString());
-                                    store.WorkNum = StrToHighpon(((object)token["od_ein"]).ToString().Replace("(우", "").Trim());
-                                    store.WebNum = StrToHighpon(((object)token["od_tong_number"]).ToString());
-                                    DateTime date = Convert.ToDateTime(StringHelper.strSplit(((object)token["od_regdate"]).ToString(), " ")[0]);
+                                    store.Name = StrToHighpon(token["od_mall_name"].ToString());
+                                    store.Cate = StrToHighpon(token["od_cate"].ToString());
+                                    store.Corp = StrToHighpon(token["od_com_is"].ToString());
+                                    store.URL = StrToHighpon(token["od_url"].ToString());
+                                    try { store.ItemNum = StrToHighpon(string.Format("{0:n0}", int.Parse(token["od_cnt"].ToString()))); } catch { store.ItemNum = StrToHighpon(token["od_cnt"].ToString()); }
+                                    if (token["od_mall_level"].ToString().Trim().Equals("SEED")) store.Rank = "일반";
+                                    else if (token["od_mall_level"].ToString().Trim().Equals("POWER")) store.Rank = "파워";
+                                    else if (token["od_mall_level"].ToString().Trim().Equals("BPOWER")) store.Rank = "빅파워";
+                                    else if (token["od_mall_level"].ToString().Trim().Equals("PREMINUM")) store.Rank = "프리미엄";
+                                    else if (token["od_mall_level"].ToString().Trim().Equals("PLATINUM")) store.Rank = "플래티넘";
+                                    else store.Rank = StrToHighpon(token["od_mall_level"].ToString());
+                                    store.CompanyName = StrToHighpon(token["od_mall"].ToString());
+                                    store.CEO = StrToHighpon(token["od_ceo_name"].ToString());
+                                    store.Tel = StrToHighpon(check_num(token["od_tel"].ToString().Replace("메일", "").Replace(",", "").Replace(".", "").Trim()));
+                                    store.Addr = StrToHighpon(token["od_addr"].ToString());
+                                    store.Email = StrToHighpon(token["od_email"].ToString());
+                                    store.WorkNum = StrToHighpon(token["od_ein"].ToString().Replace("(우", "").Trim());
+                                    store.WebNum = StrToHighpon(token["od_tong_number"].ToString());
+                                    DateTime date = Convert.ToDateTime(StringHelper.strSplit(token["od_regdate"].ToString(), " ")[0]);
                                     store.Date = date.ToString("yy-MM-dd");
 
                                     SearchCount = ((TempStore.Count + 1).ToString());
@@ -1810,9 +1810,9 @@ namespace 오픈마켓판매자수집기.ViewModel
                 List<string> Sort_STR = new List<string>();
                 foreach (var item in res["data"])
                 {
-                    if (!((object)item["od_cate"]).ToString().Equals(string.Empty))
+                    if (!item["od_cate"].ToString().Equals(string.Empty))
                     {
-                        Sort_STR.Add(((object)item["od_cate"]).ToString());
+                        Sort_STR.Add(item["od_cate"].ToString());
                     }
                 }
 

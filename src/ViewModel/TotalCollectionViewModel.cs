@@ -1298,7 +1298,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 cates.Add(new RowSeries
                                 {
                                     Title = item.Key,
-                                    Values = new ChartValues<LiveCharts.Defaults.ObservableValue>() { new LiveCharts.Defaults.ObservableValue((double)item.Value) },
+                                    Values = new ChartValues<LiveCharts.Defaults.ObservableValue>() { new LiveCharts.Defaults.ObservableValue(item.Value) },
 
                                     LabelPoint = chartPoint => string.Format("{1}({0})", chartPoint.X, item.Key),
                                     DataLabels = true,
@@ -1324,7 +1324,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         cates.Add(new RowSeries
                         {
                             Title = "기타",
-                            Values = new ChartValues<LiveCharts.Defaults.ObservableValue>() { new LiveCharts.Defaults.ObservableValue((double)sum) },
+                            Values = new ChartValues<LiveCharts.Defaults.ObservableValue>() { new LiveCharts.Defaults.ObservableValue(sum) },
 
                             LabelPoint = chartPoint => string.Format("기타({0})", chartPoint.X),
                             DataLabels = true,
@@ -1405,7 +1405,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 cates.Add(new RowSeries
                                 {
                                     Title = item.Key,
-                                    Values = new ChartValues<LiveCharts.Defaults.ObservableValue>() { new LiveCharts.Defaults.ObservableValue((double)item.Value) },
+                                    Values = new ChartValues<LiveCharts.Defaults.ObservableValue>() { new LiveCharts.Defaults.ObservableValue(item.Value) },
 
                                     LabelPoint = chartPoint => string.Format("{1}({0})", chartPoint.X, item.Key),
                                     DataLabels = true,
@@ -1428,7 +1428,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         cates.Add(new RowSeries
                         {
                             Title = "기타",
-                            Values = new ChartValues<LiveCharts.Defaults.ObservableValue>() { new LiveCharts.Defaults.ObservableValue((double)sum) },
+                            Values = new ChartValues<LiveCharts.Defaults.ObservableValue>() { new LiveCharts.Defaults.ObservableValue(sum) },
 
                             LabelPoint = chartPoint => string.Format("기타({0})", chartPoint.X),
                             DataLabels = true,
