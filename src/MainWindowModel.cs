@@ -933,8 +933,8 @@ namespace 오픈마켓판매자수집기
 
         public 오픈마켓판매자수집기.ViewModel.LoginViewModel LoginViewModel { get; set; } = null;
         public 오픈마켓판매자수집기.ViewModel.MyPageViewModel MyPageViewModel { get; set; } = null;
-        public 오픈마켓판매자수집기.ViewModel.TotalCollectionViewModel IntegratedCollectionViewModel { get; set; } = null;
-        public 오픈마켓판매자수집기.ViewModel.NShopViewModel NShowViewModel { get; set; } = null;
+        public 오픈마켓판매자수집기.ViewModel.TotalCollectionViewModel TotalCollectionViewModel { get; set; } = null;
+        public 오픈마켓판매자수집기.ViewModel.NShopViewModel NShopViewModel { get; set; } = null;
         public 오픈마켓판매자수집기.ViewModel.AuctionViewModel AuctionViewModel { get; set; } = null;
         public 오픈마켓판매자수집기.ViewModel.GmarketViewModel GmarketViewModel { get; set; } = null;
         public 오픈마켓판매자수집기.ViewModel.CoupangViewModel CoupangViewModel { get; set; } = null;
@@ -962,8 +962,8 @@ namespace 오픈마켓판매자수집기
             // both rely on these positions.
             PageViewModels.Add(LoginViewModel = new 오픈마켓판매자수집기.ViewModel.LoginViewModel(this));
             PageViewModels.Add(MyPageViewModel = new 오픈마켓판매자수집기.ViewModel.MyPageViewModel(this));
-            PageViewModels.Add(IntegratedCollectionViewModel = new 오픈마켓판매자수집기.ViewModel.TotalCollectionViewModel(this));
-            PageViewModels.Add(NShowViewModel = new 오픈마켓판매자수집기.ViewModel.NShopViewModel(this));
+            PageViewModels.Add(TotalCollectionViewModel = new 오픈마켓판매자수집기.ViewModel.TotalCollectionViewModel(this));
+            PageViewModels.Add(NShopViewModel = new 오픈마켓판매자수집기.ViewModel.NShopViewModel(this));
             PageViewModels.Add(AuctionViewModel = new 오픈마켓판매자수집기.ViewModel.AuctionViewModel(this));
             PageViewModels.Add(GmarketViewModel = new 오픈마켓판매자수집기.ViewModel.GmarketViewModel(this));
             PageViewModels.Add(CoupangViewModel = new 오픈마켓판매자수집기.ViewModel.CoupangViewModel(this));
@@ -1394,19 +1394,19 @@ namespace 오픈마켓판매자수집기
                         Module_Main.Tab6_thr.Abort();
                     #region 초기화
 
-                    IntegratedCollectionViewModel.StoreList.Clear();
-                    IntegratedCollectionViewModel.ChartColumnWidth = "0";
-                    IntegratedCollectionViewModel.PageList.Clear();
-                    IntegratedCollectionViewModel.Allstores.Clear();
-                    IntegratedCollectionViewModel.SearchStateText = string.Empty;
-                    IntegratedCollectionViewModel.TotalSearchCount = "0";
+                    TotalCollectionViewModel.StoreList.Clear();
+                    TotalCollectionViewModel.ChartColumnWidth = "0";
+                    TotalCollectionViewModel.PageList.Clear();
+                    TotalCollectionViewModel.Allstores.Clear();
+                    TotalCollectionViewModel.SearchStateText = string.Empty;
+                    TotalCollectionViewModel.TotalSearchCount = "0";
 
-                    NShowViewModel.StoreList.Clear();
-                    NShowViewModel.ChartColumnWidth = "0";
-                    NShowViewModel.PageList.Clear();
-                    NShowViewModel.Allstores.Clear();
-                    NShowViewModel.SearchStateText = string.Empty;
-                    NShowViewModel.TotalSearchCount = "0";
+                    NShopViewModel.StoreList.Clear();
+                    NShopViewModel.ChartColumnWidth = "0";
+                    NShopViewModel.PageList.Clear();
+                    NShopViewModel.Allstores.Clear();
+                    NShopViewModel.SearchStateText = string.Empty;
+                    NShopViewModel.TotalSearchCount = "0";
 
                     AuctionViewModel.StoreList.Clear();
                     AuctionViewModel.ChartColumnWidth = "0";

@@ -10,12 +10,12 @@ namespace 오픈마켓판매자수집기
         /// </summary>
         Working = 1,
         /// <summary>
-        /// 지마켓 검색 기본값
+        /// 추출탭 (지마켓 검색 기본값)
         /// </summary>
-        Woker3_4 = 4,
+        Extract = 4,
         /// <summary>
-        /// 각 페이지의 idx == 5 분기
+        /// 쇼핑몰 URL탭 (각 페이지의 idx == 5 분기)
         /// </summary>
-        Woker5_4 = 5
+        ShopUrl = 5
     }
 }

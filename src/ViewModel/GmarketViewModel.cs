@@ -648,7 +648,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                     Module_Main.Tab4_thr = new Thread(new ThreadStart(() =>
                     {
-                        Search((int)THREAD_STATE.Woker3_4);
+                        Search((int)THREAD_STATE.Extract);
                     }));
                     Module_Main.Tab4_thr.IsBackground = true;
                     Module_Main.Tab4_thr.Start();
@@ -660,7 +660,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     return;
                 Module_Main.Tab4_thr = new Thread(new ThreadStart(() =>
                 {
-                    Search((int)THREAD_STATE.Woker3_4);
+                    Search((int)THREAD_STATE.Extract);
                 }));
                 Module_Main.Tab4_thr.IsBackground = true;
                 Module_Main.Tab4_thr.Start();
@@ -824,7 +824,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                 // Only this worker state builds a query; for any other state jobject stays null
                 // and the server-failure message is shown.
-                if (idx == (int)THREAD_STATE.Woker3_4)
+                if (idx == (int)THREAD_STATE.Extract)
                 {
                     jobject_str = $"&dbControl={"setMallDataListCnt"}&keyword={"od_class"}&word={"지마켓"}&keyword2={"od_cate"}&word2={od_cate}&keyword3={"od_mall"}&word3={System.Web.HttpUtility.UrlEncode(str_title)}";
                     jobject = WebControllor.ServerSender("http://sellerdata.example/lib/control.siso", jobject_str);
@@ -835,7 +835,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     // The two branches read different result fields: "totalpage" for the other
                     // worker state, "total" and "maxpageno" for this one.
-                    if (idx == (int)THREAD_STATE.Woker5_4)
+                    if (idx == (int)THREAD_STATE.ShopUrl)
                     {
                         if (jobject["result"].ToString().Equals("Y"))
                         {
@@ -880,7 +880,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         foreach (JToken token in itemArray)
                         {
                             ii++;
-                            if (idx == (int)THREAD_STATE.Woker3_4)
+                            if (idx == (int)THREAD_STATE.Extract)
                             {
                                 if (TelChecked)
                                 {

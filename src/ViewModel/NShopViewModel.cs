@@ -21,7 +21,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 {
     public class NShopViewModel : ObservableObject, IPageViewModel
     {
-        public string Name => "NShowViewModel";
+        public string Name => "NShopViewModel";
 
         MainWindowModel _mainWindowModel;
         Thread[] Search_Thr;
