@@ -554,11 +554,11 @@ namespace 오픈마켓판매자수집기.ViewModel
 
         public void SizeChange()
         {
-            // The name h holds the window width. The list area is taken as 82% of it, and the
+            // The list area is taken as 82% of the window width, and the
             // column shares add up to 0.96 of that. Example: width 1000 → w 820, address column
             // 155.8.
-            double h = Module_Main._MainWindow.ActualWidth;
-            double w = 0.82 * h;
+            double width = Module_Main._MainWindow.ActualWidth;
+            double w = 0.82 * width;
 
             CompyNameWidth = (w * .11).ToString();
             CEOWidth = (w * .08).ToString();
@@ -698,12 +698,12 @@ namespace 오픈마켓판매자수집기.ViewModel
         {
             // A missing row parameter is ignored.
             if (p == null) return;      // 이벤트를 처리 안함을 장담할 수 없으니 아예 없애기
-            Auctioninfo noticeCommand = (p as Auctioninfo);
+            Auctioninfo info = (p as Auctioninfo);
 
             try
             {
                 Uri uri;
-                if (!TryGetWebUri(noticeCommand.URL, out uri)) return;
+                if (!TryGetWebUri(info.URL, out uri)) return;
                 System.Diagnostics.Process.Start(uri.AbsoluteUri);
             }
             catch
@@ -741,7 +741,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     Module_Main.MessageBox = false;
                     // 현재 인터넷을 이용한 처리가 진행중인지를 알아낸다
-                    if (Module_Main.IsWorking(1)) return;
+                    if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
 
                     // 검색 스레드 시작
                     Module_Main.Tab3_thr = new Thread(delegate ()
@@ -756,7 +756,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             else
             {
                 // 현재 인터넷을 이용한 처리가 진행중인지를 알아낸다
-                if (Module_Main.IsWorking(1)) return;
+                if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
 
                 // 검색 스레드 시작
                 Module_Main.Tab3_thr = new Thread(delegate ()
@@ -790,7 +790,6 @@ namespace 오픈마켓판매자수집기.ViewModel
         }
 
         /// <summary>
-        /// 추출 탭들의 공통 Step 1.5
         /// 추출할 List 뷰 뽑기
         /// - 셀 값 중 비어있는 것은 "-" 로 채우기
         /// </summary>
@@ -870,8 +869,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                 #endregion
 
                 // _cnt was reset to 0 above, so the page 1 button and an empty Allstores[0] always
-                // exist before any rows arrive. The later check at 993 then sees Allstores.Count =
-                // 1 and does not create page 1 a second time.
+                // exist before any rows arrive. The later `_cnt / 50 >= Allstores.Count` check then
+                // sees Allstores.Count = 1 and does not create page 1 a second time.
                 if (_cnt == 0)
                 {
                     Module_Main._MainWindow.Dispatcher.Invoke(new Action(delegate
@@ -890,9 +889,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
 
                 JObject jss = null;
-                JObject subjss = null;
                 int Store_Cnt = 0;      // 총 상품 개수
-                int total_pnage = 0;    // 총 페이지 개수
                 int max_page = 0;       // 몇 페이지로 나눠지는지
                 int sales_cnt = 0;
                 string KeyWord = SerachTitle;       // 검색어
@@ -919,10 +916,8 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                 if (jss != null)
                 {
-                    // Nothing in this method sets jss for idx 5, so when idx is 5 this branch is
-                    // reached only if jss was set elsewhere. When idx is 5, no rows are added in
-                    // the loop below.
-                    if (idx == 5)       // 쇼핑몰 URL탭
+                    // jss is set only for idx 3, so this idx 5 branch is never reached here.
+                    if (idx == (int)THREAD_STATE.ShopUrl)       // 쇼핑몰 URL탭
                     {
                         // 해당 URL이 크롤링 대상인지 체크
                         if (jss["result"].ToString().Equals("Y"))
@@ -1189,7 +1184,6 @@ namespace 오픈마켓판매자수집기.ViewModel
         }
 
         /// <summary>
-        /// 추출 탭들의 공통 Step 4
         /// 데이타가 없으면 -(하이픈)을 추가하기
         /// </summary>
         /// <param name="str">비교할 단어</param>
@@ -1206,7 +1200,6 @@ namespace 오픈마켓판매자수집기.ViewModel
         }
 
         /// <summary>
-        /// 추출 탭들의 공통 Step 5
         /// 전화번호 정규식 처리
         /// - 01012345678 -> 010-1234-5678
         /// </summary>
@@ -1250,24 +1243,23 @@ namespace 오픈마켓판매자수집기.ViewModel
                 #region 옥션 상품 5위 차트 차트
                 try
                 {
-                    int i = 0;
                     LiveCharts.SeriesCollection S = new LiveCharts.SeriesCollection();
-                    List<Auctioninfo> _ALl = new List<Auctioninfo>();
+                    List<Auctioninfo> stores = new List<Auctioninfo>();
                     foreach (var Element in Allstores)
                     {
-                        foreach (var item in Element) _ALl.Add(item);
+                        foreach (var item in Element) stores.Add(item);
                     }
 
                     // Categories are trimmed before grouping, so values that differ only in
                     // surrounding spaces count as one category.
-                    var Cates = _ALl.Select(_Tmp => _Tmp.Cate.Trim());
+                    var Cates = stores.Select(_Tmp => _Tmp.Cate.Trim());
                     Cates = Cates.Distinct();
                     Dictionary<string, int> Keys = new Dictionary<string, int>();
 
                     foreach (var Cate in Cates)
                     {
                         
-                        var temp = _ALl.Where(C => Cate == C.Cate.Trim()).Count();
+                        var temp = stores.Where(C => Cate == C.Cate.Trim()).Count();
                         Keys.Add(Cate, temp);
                     }
 
@@ -1340,17 +1332,16 @@ namespace 오픈마켓판매자수집기.ViewModel
                 #region 옥션 지역별 차트
                 try
                 {
-                    int i = 0;
                     LiveCharts.SeriesCollection S = new LiveCharts.SeriesCollection();
-                    List<Auctioninfo> _ALl = new List<Auctioninfo>();
+                    List<Auctioninfo> stores = new List<Auctioninfo>();
                     foreach (var Element in Allstores)
                     {
-                        foreach (var item in Element) _ALl.Add(item);
+                        foreach (var item in Element) stores.Add(item);
                     }
 
                     // The region is the first word of the address, for example "경기도 성남시 …" →
                     // "경기도". Addresses without a space, including "-", use the whole string.
-                    var Addrs = _ALl.Select(_Tmp => _Tmp.Addr.Split(' ')[0].Trim());
+                    var Addrs = stores.Select(_Tmp => _Tmp.Addr.Split(' ')[0].Trim());
                     Addrs = Addrs.Distinct();
                     Dictionary<string, int> Keys = new Dictionary<string, int>();
 
@@ -1360,7 +1351,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         // "-", are left out of both the bars and the 기타 sum.
                         if (Cate.IndexOf("시") != -1 || Cate.IndexOf("도") != -1)
                         {
-                            var temp = _ALl.Where(C => Cate == C.Addr.Split(' ')[0].Trim()).Count();
+                            var temp = stores.Where(C => Cate == C.Addr.Split(' ')[0].Trim()).Count();
                             // Long official names are shortened to their common short form so the
                             // labels fit.
                             string CutString = Cate.Replace("서울특별시", "서울").Replace("서울시", "서울").Replace("충청북도", "충북").Replace("충청남도", "충남")
@@ -1448,7 +1439,6 @@ namespace 오픈마켓판매자수집기.ViewModel
         }
 
         /// <summary>
-        /// 추출 탭들의 공통 Step 4
         /// 모델의 리스트 초기화
         /// </summary>
         /// <param name="lv">초기화 할 리스트 (ListView)</param>
@@ -1582,11 +1572,11 @@ namespace 오픈마켓판매자수집기.ViewModel
         private void ChagePage(object param)
         {
             if (param == null) return;      // 이벤트를 처리 안함을 장담할 수 없으니 아예 없애기
-            Page noticeCommand = (param as Page);
-            if (noticeCommand.IDX == "...") return;
-            if (Module_Main.IsWorking(1)) return;
+            Page page = (param as Page);
+            if (page.IDX == "...") return;
+            if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
 
-            if (noticeCommand.IDX == "◀◀")
+            if (page.IDX == "◀◀")
             {
                 // On ◀◀, if button 1 is already at index 2 and highlighted, the view is already on
                 // the first page.
@@ -1596,8 +1586,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
                 else
                 {
-                    for (int i = 0; i < PageList.Count; i++) PageList[i].BackColor = "Transparent"; ;
-                    Page p5 = new Page();
+                    for (int i = 0; i < PageList.Count; i++) PageList[i].BackColor = "Transparent";
                     PageList.Clear();
 
                     // ◀◀
@@ -1661,7 +1650,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     StoreList = Allstores[0];
                 }
             }
-            else if (noticeCommand.IDX == "▶▶")
+            else if (page.IDX == "▶▶")
             {
                 // Index Count - 3 is the last number button. If it is LastPage and highlighted,
                 // the view is already on the last page.
@@ -1671,8 +1660,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
                 else
                 {
-                    for (int i = 0; i < PageList.Count; i++) PageList[i].BackColor = "Transparent"; ;
-                    Page p5 = new Page();
+                    for (int i = 0; i < PageList.Count; i++) PageList[i].BackColor = "Transparent";
                     PageList.Clear();
 
                     // ◀◀
@@ -1738,7 +1726,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     StoreList = Allstores[LastPage - 1];
                 }
             }
-            else if (noticeCommand.IDX == "◀")
+            else if (page.IDX == "◀")
             {
                 if (int.Parse(PageList[2].IDX) <= 1 && PageList[2].BackColor == "#eba903")
                 {
@@ -1769,8 +1757,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         }
                     }
 
-                    Page p = new Page();
-                    // k stays below 2 when the highlighted button was at index 2. Example: page 2
+                    // k stays below 2 when the highlighted button was at index 3. Example: page 2
                     // selected in window 1–5 → highlight moves to 1.
                     if (k != 2)
                     {
@@ -1780,7 +1767,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
                 else
                 {
-                    for (int i = 0; i < PageList.Count; i++) PageList[i].BackColor = "Transparent"; ;
+                    for (int i = 0; i < PageList.Count; i++) PageList[i].BackColor = "Transparent";
                     // The window moves one page to the left. The rightmost number is dropped and
                     // the number before the first one is inserted at index 2, highlighted.
                     PageList.RemoveAt(PageList.Count - 3);
@@ -1791,7 +1778,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     StoreList = Allstores[int.Parse(p.IDX) - 1];
                 }
             }
-            else if (noticeCommand.IDX == "▶")
+            else if (page.IDX == "▶")
             {
                 if (int.Parse(PageList[PageList.Count-3].IDX) >= LastPage && PageList[PageList.Count-3].BackColor == "#eba903")
                 {
@@ -1819,7 +1806,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                         }
                     }
 
-                    Page p = new Page();
                     if (k != 2)
                     {
                         PageList[PageList.Count - 3].BackColor = "#eba903";
@@ -1828,7 +1814,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
                 else
                 {
-                    for (int i = 0; i < PageList.Count; i++) PageList[i].BackColor = "Transparent"; ;
+                    for (int i = 0; i < PageList.Count; i++) PageList[i].BackColor = "Transparent";
                     // The window moves one page to the right. The first number is dropped and
                     // LastShown + 1 is inserted before ▶, highlighted. Example: 2–6 → 3–7, showing
                     // page 7.
@@ -1842,10 +1828,10 @@ namespace 오픈마켓판매자수집기.ViewModel
             }
             else
             {
-                for (int i = 0; i < PageList.Count; i++) PageList[i].BackColor = "Transparent"; ;
-                noticeCommand.BackColor = "#eba903";
+                for (int i = 0; i < PageList.Count; i++) PageList[i].BackColor = "Transparent";
+                page.BackColor = "#eba903";
                 // A number button shows its page directly. IDX "n" maps to Allstores[n - 1].
-                StoreList = Allstores[int.Parse(noticeCommand.IDX) - 1];
+                StoreList = Allstores[int.Parse(page.IDX) - 1];
             }
         }
         #endregion

@@ -62,7 +62,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                     });
                 }
-                catch(Exception ex)
+                catch(Exception)
                 {
                     Module_Main.ShowMessageBox(null, "카테고리를 불러오는데 실패하였습니다.");
                 }
@@ -628,7 +628,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             AddrWidth = (CalcWidth * 0.19).ToString();
 
         }
-        #endregion E
+        #endregion
 
         /// <summary>
         /// Asks before discarding existing results. Both branches refuse to start while any worker
@@ -717,7 +717,7 @@ namespace 오픈마켓판매자수집기.ViewModel
         /// every server page and buckets accepted rows into pages of 50, marshalling every
         /// collection change onto the UI thread.
         /// </summary>
-        private void Search(int idx = 4)
+        private void Search(int idx = (int)THREAD_STATE.Extract)
         {
             SP = -1;
             EP = -1;
@@ -788,7 +788,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         {
                             Page page = new Page();
                             page.BackColor = "#eba903";
-                            page.IDX = (_cnt / (50) + 1).ToString();
+                            page.IDX = (_cnt / 50 + 1).ToString();
                             Allstores.Add(new ObservableCollection<Gmarketinfo>());
                             // Inserting at Count - 2 keeps the two right arrow buttons last; the
                             // numbered buttons start at index 2 after the two left arrows.
@@ -798,7 +798,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
 
                 JObject jobject = null;
-                JObject jobject_D = null;
 
                 int Counts = 0;
                 int _TotalCnt = 0;
@@ -807,7 +806,6 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                 string str_title = SerachTitle;
                 string jobject_str = string.Empty;
-                string Detail = string.Empty;
                 // Index 0 of the combo list is the "전체" entry added in the constructor, which is
                 // sent as an empty category so the server does not filter by it.
                 string od_cate = ComboboxList[ComboboxIndex].item;
@@ -911,15 +909,15 @@ namespace 오픈마켓판매자수집기.ViewModel
                                         token["od_mall"].ToString().Contains("㈜"))
                                     {
                                         Counts++;
-                                        Gmarketinfo Cmarketinfo = new Gmarketinfo();
-                                        Cmarketinfo.CompanyName = StrToHighpon(token["od_mall"].ToString());
-                                        Cmarketinfo.CEO = StrToHighpon(token["od_ceo_name"].ToString());
-                                        Cmarketinfo.Cate = StrToHighpon(token["od_cate"].ToString());
-                                        Cmarketinfo.URL = StrToHighpon(token["od_url"].ToString());
-                                        Cmarketinfo.Tel = StrToHighpon(check_num(token["od_tel"].ToString()));
-                                        Cmarketinfo.FAX = StrToHighpon(token["od_fax"].ToString());
-                                        Cmarketinfo.Email = StrToHighpon(token["od_email"].ToString());
-                                        Cmarketinfo.Addr = StrToHighpon(token["od_addr"].ToString());
+                                        Gmarketinfo info = new Gmarketinfo();
+                                        info.CompanyName = StrToHighpon(token["od_mall"].ToString());
+                                        info.CEO = StrToHighpon(token["od_ceo_name"].ToString());
+                                        info.Cate = StrToHighpon(token["od_cate"].ToString());
+                                        info.URL = StrToHighpon(token["od_url"].ToString());
+                                        info.Tel = StrToHighpon(check_num(token["od_tel"].ToString()));
+                                        info.FAX = StrToHighpon(token["od_fax"].ToString());
+                                        info.Email = StrToHighpon(token["od_email"].ToString());
+                                        info.Addr = StrToHighpon(token["od_addr"].ToString());
 
                                         // SearchCount is derived from TempStore before the row is
                                         // added, so it is one ahead of the list until the Invoke
@@ -929,12 +927,12 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                                         Module_Main._MainWindow.Dispatcher.Invoke(() =>
                                         {
-                                            TempStore.Add(Cmarketinfo);
+                                            TempStore.Add(info);
                                             // Only rows of the first page go straight into the
                                             // visible list; later rows reach the screen through
                                             // Allstores when their page is created and bound.
                                             if (_cnt / 50 == 0)
-                                                StoreList.Add(Cmarketinfo);
+                                                StoreList.Add(info);
                                             // A new page bucket opens every 50 accepted rows: _cnt
                                             // 0..49 fill page 1, _cnt 50 opens page 2, _cnt 100
                                             // opens page 3, and so on.
@@ -942,16 +940,16 @@ namespace 오픈마켓판매자수집기.ViewModel
                                             {
                                                 Allstores.Add(new ObservableCollection<Gmarketinfo>());
                                                 Page page = new Page();
-                                                page.IDX = (_cnt / (50) + 1).ToString();
+                                                page.IDX = (_cnt / 50 + 1).ToString();
                                                 page.BackColor = "#eba903";
 
 
-                                                LastPage = _cnt / (50) + 1;
+                                                LastPage = _cnt / 50 + 1;
                                                 // The pager shows at most five numbered buttons. Up
                                                 // to page 5 the new button is appended; from page 6
                                                 // the oldest numbered button at index 2 is dropped
                                                 // so the window slides forward.
-                                                if (_cnt / (50) + 1 <= 5)
+                                                if (_cnt / 50 + 1 <= 5)
                                                 {
                                                     // PageList.Count - 3 is the last numbered button,
                                                     // because the list always ends with the two arrow
@@ -975,7 +973,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                             // Allstores is indexed by _cnt / 50, so this relies on
                                             // the bucket for that index having been added just
                                             // above.
-                                            Allstores[_cnt / 50].Add(Cmarketinfo);
+                                            Allstores[_cnt / 50].Add(info);
                                             // _cnt is only advanced on the UI thread inside
                                             // Invoke, so the page arithmetic above always sees a
                                             // consistent count.
@@ -990,34 +988,34 @@ namespace 오픈마켓판매자수집기.ViewModel
                                 else
                                 {
                                     Counts++;
-                                    Gmarketinfo Cmarketinfo = new Gmarketinfo();
-                                    Cmarketinfo.CompanyName = StrToHighpon(token["od_mall"].ToString());
-                                    Cmarketinfo.CEO = StrToHighpon(token["od_ceo_name"].ToString());
-                                    Cmarketinfo.Cate = StrToHighpon(token["od_cate"].ToString());
-                                    Cmarketinfo.URL = StrToHighpon(token["od_url"].ToString());
-                                    Cmarketinfo.Tel = StrToHighpon(check_num(token["od_tel"].ToString()));
-                                    Cmarketinfo.FAX = StrToHighpon(token["od_fax"].ToString());
-                                    Cmarketinfo.Email = StrToHighpon(token["od_email"].ToString());
-                                    Cmarketinfo.Addr = StrToHighpon(token["od_addr"].ToString());
+                                    Gmarketinfo info = new Gmarketinfo();
+                                    info.CompanyName = StrToHighpon(token["od_mall"].ToString());
+                                    info.CEO = StrToHighpon(token["od_ceo_name"].ToString());
+                                    info.Cate = StrToHighpon(token["od_cate"].ToString());
+                                    info.URL = StrToHighpon(token["od_url"].ToString());
+                                    info.Tel = StrToHighpon(check_num(token["od_tel"].ToString()));
+                                    info.FAX = StrToHighpon(token["od_fax"].ToString());
+                                    info.Email = StrToHighpon(token["od_email"].ToString());
+                                    info.Addr = StrToHighpon(token["od_addr"].ToString());
 
 
                                     SearchCount = (TempStore.Count + 1).ToString();
                                     TotalSearchCount = string.Format("{0:#,0}", int.Parse(SearchCount));
                                     Module_Main._MainWindow.Dispatcher.Invoke(() =>
                                     {
-                                        TempStore.Add(Cmarketinfo);
+                                        TempStore.Add(info);
                                         if (_cnt / 50 == 0)
-                                            StoreList.Add(Cmarketinfo);
+                                            StoreList.Add(info);
                                         if (_cnt / 50 >= Allstores.Count)
                                         {
                                             Allstores.Add(new ObservableCollection<Gmarketinfo>());
                                             Page page = new Page();
-                                            page.IDX = (_cnt / (50) + 1).ToString();
+                                            page.IDX = (_cnt / 50 + 1).ToString();
                                             page.BackColor = "#eba903";
 
 
-                                            LastPage = _cnt / (50) + 1;
-                                            if (_cnt / (50) + 1 <= 5)
+                                            LastPage = _cnt / 50 + 1;
+                                            if (_cnt / 50 + 1 <= 5)
                                             {
                                                 PageList[PageList.Count - 3].BackColor = "TranParent";
                                                 PageList.Insert(PageList.Count - 2, page);
@@ -1032,7 +1030,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                                             }
                                         }
-                                        Allstores[_cnt / 50].Add(Cmarketinfo);
+                                        Allstores[_cnt / 50].Add(info);
                                         _cnt++;
                                     });
                                     Module_Main._MainWindow.Dispatcher.Invoke(() =>
@@ -1056,11 +1054,11 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                 #endregion
             }
-            catch (ThreadAbortException e)
+            catch (ThreadAbortException)
             {
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 Module_Main.ShowMessageBox(null, "서버로부터 응답을 받던중 실패를 하였습니다. 잠시후 다시시도해주세요.");
                 SearchStateText = string.Empty;
@@ -1103,7 +1101,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             }
             catch
             {
-                return _item; ;
+                return _item;
             }
         }
 
@@ -1123,8 +1121,6 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                 try
                 {
-                    int ii = 0;
-
                     SeriesCollection S = new SeriesCollection();
                     List<Gmarketinfo> _TmpList = new List<Gmarketinfo>();
 
@@ -1210,8 +1206,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                 #region 차트 - 지역별 데이터 삽입
                 try
                 {
-                    int ii = 0;
-
                     SeriesCollection S = new SeriesCollection();
                     List<Gmarketinfo> _TmpList = new List<Gmarketinfo>();
 
@@ -1383,23 +1377,23 @@ namespace 오픈마켓판매자수집기.ViewModel
                     Module_Main.ShowMessageBox(null, "저장할 항목이 없습니다.");
                     return;
                 }
-                string ExcelData = "[";
+                string SendData = "[";
 
                 foreach (Gmarketinfo info in TempStore)
                 {
-                    if (ExcelData != "[")
+                    if (SendData != "[")
                     {
-                        ExcelData += ",";
+                        SendData += ",";
                     }
 
-                    ExcelData = ExcelData + "{\"companyname\":\"" + info.CompanyName.ToString() + "\",\"ceo\":\"" + info.CEO.ToString()
+                    SendData = SendData + "{\"companyname\":\"" + info.CompanyName.ToString() + "\",\"ceo\":\"" + info.CEO.ToString()
                         + "\",\"cate\":\"" + info.Cate.ToString() + "\",\"url\":\"" + info.URL.ToString()
                         + "\",\"tel\":\"" + info.Tel.ToString() + "\",\"fax\":\"" + info.FAX.ToString()
                         + "\",\"email\":\"" + info.Email.ToString() + "\",\"addr\":\"" + info.Addr.ToString().Replace(',', ' ').Trim()
                         + "\"}";
                 }
-                ExcelData += "]";
-                Excel(TempStore.ToList<Gmarketinfo>(), "[오픈마켓 판매자 수집기_G마켓_" + System.DateTime.Now.ToString("yyyyMMddHHmmss").Replace('.', ' ').Replace(':', ' ') + "] " + TempStore.Count.ToString() + "개", "상호,대표자명,카테고리,URL,전화번호,팩스번호,이메일,주소\n");
+                SendData += "]";
+                Excel(TempStore.ToList(), "[오픈마켓 판매자 수집기_G마켓_" + System.DateTime.Now.ToString("yyyyMMddHHmmss").Replace('.', ' ').Replace(':', ' ') + "] " + TempStore.Count.ToString() + "개", "상호,대표자명,카테고리,URL,전화번호,팩스번호,이메일,주소\n");
             }
             catch (Exception E)
             {
@@ -1629,7 +1623,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                             }
                         }
                     }
-                    Page p1 = new Page();
                     if (!Check.Equals(2))
                     {
                         PageList[2].BackColor = "#eba903";
@@ -1685,7 +1678,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                             }
                         }
                     }
-                    Page p1 = new Page();
                     if (!Check.Equals(2))
                     {
                         PageList[PageList.Count() - 3].BackColor = "#eba903";
