@@ -132,10 +132,10 @@ namespace 오픈마켓판매자수집기.ViewModel
                         cbinfo.item = "전체";
                         ComboboxList.Add(cbinfo);
 
-                        foreach (var tmep in Sort_STR)
+                        foreach (var cate in Sort_STR)
                         {
                             Comboboxinfo cbinfo1 = new Comboboxinfo();
-                            cbinfo1.item = tmep;
+                            cbinfo1.item = cate;
                             ComboboxList.Add(cbinfo1);
                         }
                     });
@@ -174,7 +174,7 @@ namespace 오픈마켓판매자수집기.ViewModel
         #region Methods
         /// <summary>
         /// Starting a new search clears the current results, so the user is asked first when rows
-        /// exist. IsWorking(1) blocks a second run while one is active.
+        /// exist. IsWorking blocks a second run while one is active.
         /// </summary>
         void NshopExe()
         {
@@ -184,7 +184,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 if (Module_Main.MessageBox)
                 {
                     Module_Main.MessageBox = false;
-                    if (Module_Main.IsWorking(1)) return;
+                    if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
                     Module_Main.Tab2_thr = new Thread(delegate () { Search(2); });
                     Module_Main.Tab2_thr.IsBackground = true;
                     Module_Main.Tab2_thr.Start();
@@ -192,7 +192,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             }
             else
             {
-                if (Module_Main.IsWorking(1)) return;
+                if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
                 Module_Main.Tab2_thr = new Thread(delegate () { Search(2); });
                 Module_Main.Tab2_thr.IsBackground = true;
                 Module_Main.Tab2_thr.Start();
@@ -218,7 +218,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
         #endregion
 
-        #region couldownchart
+        #region 차트
         private SeriesCollection _SeriesCollection;
 
         public LiveCharts.SeriesCollection SeriesCollection
@@ -764,7 +764,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
 
                 JObject res = null;
-                JObject res1 = null;
 
                 int TotalCnt = 0;
                 int chk_cnt = 0;
@@ -772,8 +771,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 int now_cnt = 0;
 
                 string SearchTitle = SerachTitle;
-                string search_random = string.Empty;
-                string tmp_url = string.Empty;
+                string Send_Str = string.Empty;
                 string Category = ComboboxList[ComboboxIndex].item;
                 SearchStateText = "※ 추출중";
                 TotalSearchCount = "0";
@@ -783,16 +781,16 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                 if (idx == 2)
                 {
-                    // The query string is kept in search_random so that each page request below
+                    // The query string is kept in Send_Str so that each page request below
                     // reuses it with an added pagenum.
-                    res = WebControllor.ServerSender("http://collector-server.example/lib/control.siso", search_random = string.Format("&dbControl={0}&keyword={1}&word={2}&keyword2={3}&word2={4}&keyword3={5}&word3={6}&SDATE={7}&EDATE={8}", "setMallDataListCnt", "od_class", "N샵", "od_cate", Category, "od_mall", System.Web.HttpUtility.UrlEncode(SearchTitle), DateTime.Parse(this.SDate).ToString("yyyy-MM-dd"), DateTime.Parse(this.EDate).ToString("yyyy-MM-dd")));
+                    res = WebControllor.ServerSender("http://collector-server.example/lib/control.siso", Send_Str = string.Format("&dbControl={0}&keyword={1}&word={2}&keyword2={3}&word2={4}&keyword3={5}&word3={6}&SDATE={7}&EDATE={8}", "setMallDataListCnt", "od_class", "N샵", "od_cate", Category, "od_mall", System.Web.HttpUtility.UrlEncode(SearchTitle), DateTime.Parse(this.SDate).ToString("yyyy-MM-dd"), DateTime.Parse(this.EDate).ToString("yyyy-MM-dd")));
                 }
 
                 if (res != null)
                 {
                     // idx 5 reads only totalpage. Every other idx needs a positive total,
                     // otherwise the search ends with a no-results message.
-                    if (idx == 5)
+                    if (idx == (int)THREAD_STATE.ShopUrl)
                     {
                         if (res["result"].ToString().Equals("Y"))
                         {
@@ -813,7 +811,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     // Server pages are 1-based and fetched in order, one request per page.
                     for (int f = 1; f <= TotalPage; ++f)
                     {
-                        res = WebControllor.ServerSender("http://collector-server.example/lib/control.siso", search_random + "&pagenum=" + f);
+                        res = WebControllor.ServerSender("http://collector-server.example/lib/control.siso", Send_Str + "&pagenum=" + f);
 
                         JArray Selllist = res["data"] as JArray;
                         foreach (JToken token in Selllist)
@@ -876,7 +874,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                         // SearchCount is computed before TempStore.Add runs on the
                                         // UI thread, hence the +1. Adding 1 to 1233 stored rows
                                         // shows "1234", and TotalSearchCount shows "1,234".
-                                        SearchCount = ((TempStore.Count + 1).ToString());
+                                        SearchCount = (TempStore.Count + 1).ToString();
                                         TotalSearchCount = string.Format("{0:#,0}", int.Parse(SearchCount));
 
                                         Module_Main._MainWindow.Dispatcher.Invoke(() =>
@@ -957,7 +955,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                     DateTime date = Convert.ToDateTime(StringHelper.strSplit(token["od_regdate"].ToString(), " ")[0]);
                                     store.Date = date.ToString("yy-MM-dd");
 
-                                    SearchCount = ((TempStore.Count + 1).ToString());
+                                    SearchCount = (TempStore.Count + 1).ToString();
                                     TotalSearchCount = string.Format("{0:#,0}", int.Parse(SearchCount));
 
                                     Module_Main._MainWindow.Dispatcher.Invoke(() =>
@@ -1071,38 +1069,38 @@ namespace 오픈마켓판매자수집기.ViewModel
             }
             else
             {
-                HtmlDocument doc6 = new HtmlDocument();
-                doc6.LoadHtml(ppReturn);
+                HtmlDocument doc = new HtmlDocument();
+                doc.LoadHtml(ppReturn);
 
-                if (doc6.DocumentNode.SelectSingleNode("//div[@class='wrap_license']") != null)
+                if (doc.DocumentNode.SelectSingleNode("//div[@class='wrap_license']") != null)
                 {
                     // The document is reloaded with just the licence block, so the XPath queries
                     // below search only that block.
-                    doc6.LoadHtml(doc6.DocumentNode.SelectSingleNode("//div[@class='wrap_license']").InnerHtml);
+                    doc.LoadHtml(doc.DocumentNode.SelectSingleNode("//div[@class='wrap_license']").InnerHtml);
 
                     // Titles (dt) and values (dd) are paired by position. The k-th title is
                     // assumed to describe the k-th value, and a pair that fails is skipped.
-                    for (int k = 0; k < doc6.DocumentNode.SelectNodes("//dt[contains(@class,'title')]").Count; k++)
+                    for (int k = 0; k < doc.DocumentNode.SelectNodes("//dt[contains(@class,'title')]").Count; k++)
                     {
                         try
                         {
-                            if (doc6.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("상호명")) company = doc6.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
-                            if (doc6.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("대표자")) representative = doc6.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
-                            if (doc6.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("고객센터")) num = doc6.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
-                            if (doc6.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("사업장 소재지")) address = doc6.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
-                            if (doc6.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("사업자등록번호")) Business_Registration = doc6.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
-                            if (doc6.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("통신판매업번호")) Mail_order_business = doc6.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
+                            if (doc.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("상호명")) company = doc.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
+                            if (doc.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("대표자")) representative = doc.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
+                            if (doc.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("고객센터")) num = doc.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
+                            if (doc.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("사업장 소재지")) address = doc.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
+                            if (doc.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("사업자등록번호")) Business_Registration = doc.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
+                            if (doc.DocumentNode.SelectNodes("//dt[contains(@class,'title')]")[k].InnerText.Trim().Equals("통신판매업번호")) Mail_order_business = doc.DocumentNode.SelectNodes("//dd[contains(@class,'desc')]")[k].InnerText.Trim();
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
                         }
                     }
                 }
-                else if(doc6.DocumentNode.SelectSingleNode("//dl[@class='seller']") != null)
+                else if(doc.DocumentNode.SelectSingleNode("//dl[@class='seller']") != null)
                 {
                     // Older layout with plain "label : value" lines, split on newlines.
                     // Split(':')[1] keeps only the text up to a second colon.
-                    string[] temp = doc6.DocumentNode.SelectSingleNode("//dl[@class='seller']").InnerText.Split('\n');
+                    string[] temp = doc.DocumentNode.SelectSingleNode("//dl[@class='seller']").InnerText.Split('\n');
 
                     foreach (var item in temp)
                     {
@@ -1118,7 +1116,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                             if (nitem.Contains("사업자등록번호 :")) Business_Registration = nitem.Split(':')[1].Trim();
                             if (nitem.Contains("통신판매업번호 :")) Mail_order_business = nitem.Split(':')[1].Trim();
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
                         }
                     }
@@ -1144,21 +1142,20 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                 try
                 {
-                    int gogo = 0;
-                    SeriesCollection sss = new SeriesCollection();
-                    List<NShopinfo> test123 = new List<NShopinfo>();
+                    SeriesCollection S = new SeriesCollection();
+                    List<NShopinfo> stores = new List<NShopinfo>();
                     foreach (var item in Allstores)
                     {
                         foreach (var item1 in item)
-                            test123.Add(item1);
+                            stores.Add(item1);
                     }
                     // Categories are counted after trimming, so "A" and "A " fall into one bar.
-                    IEnumerable<string> cate = test123.Select(_Tmp => _Tmp.Cate.Trim());
+                    IEnumerable<string> cate = stores.Select(_Tmp => _Tmp.Cate.Trim());
                     cate = cate.Distinct();
                     Dictionary<string, int> shopping = new Dictionary<string, int>();
                     foreach (string Cate in cate)
                     {
-                        int cnt = test123.Where(C => Cate == C.Cate.Trim()).Count();
+                        int cnt = stores.Where(C => Cate == C.Cate.Trim()).Count();
                         shopping.Add(Cate, cnt);
                     }
 
@@ -1173,7 +1170,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         {
                             Module_Main._MainWindow.Dispatcher.Invoke(() =>
                             {
-                                sss.Add(new LiveCharts.Wpf.RowSeries()
+                                S.Add(new LiveCharts.Wpf.RowSeries()
                                 {
                                     Title = item.Key,
                                     Values = new ChartValues<ObservableValue> { new ObservableValue(item.Value) },
@@ -1196,7 +1193,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                     Module_Main._MainWindow.Dispatcher.Invoke(() =>
                     {
-                        sss.Add(new LiveCharts.Wpf.RowSeries()
+                        S.Add(new LiveCharts.Wpf.RowSeries()
                         {
                             Title = "기타",
                             Values = new ChartValues<ObservableValue> { new ObservableValue(sum) },
@@ -1210,7 +1207,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         });
                     });
 
-                    SeriesCollection = sss;
+                    SeriesCollection = S;
                 }
                 catch (Exception ex)
                 {
@@ -1219,16 +1216,15 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                 try
                 {
-                    int gogo = 0;
-                    SeriesCollection sss = new SeriesCollection();
-                    List<NShopinfo> test123 = new List<NShopinfo>();
+                    SeriesCollection S = new SeriesCollection();
+                    List<NShopinfo> stores = new List<NShopinfo>();
                     foreach (var item in Allstores)
                     {
                         foreach (var item1 in item)
-                            test123.Add(item1);
+                            stores.Add(item1);
                     }
                     // The region is the first space-separated word of the address.
-                    IEnumerable<string> cate = test123.Select(_Tmp => _Tmp.Addr.Split(' ')[0].Trim());
+                    IEnumerable<string> cate = stores.Select(_Tmp => _Tmp.Addr.Split(' ')[0].Trim());
                     cate = cate.Distinct();
                     Dictionary<string, int> shopping = new Dictionary<string, int>();
                     foreach (string Cate in cate)
@@ -1236,7 +1232,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         // Only first words containing 시 or 도 are charted; other address starts are
                         // left out of every bar, including "기타".
                         if (Cate.IndexOf("시") == -1 && Cate.IndexOf("도") == -1) continue;
-                        int cnt = test123.Where(C => Cate == C.Addr.Split(' ')[0].Trim()).Count();
+                        int cnt = stores.Where(C => Cate == C.Addr.Split(' ')[0].Trim()).Count();
                         // Long region names are shortened for the labels. Several spellings can
                         // map to the same short name, such as both Seoul forms.
                         string repcate = Cate.Replace("서울특별시", "서울")
@@ -1276,7 +1272,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         {
                             Module_Main._MainWindow.Dispatcher.Invoke(() =>
                             {
-                                sss.Add(new LiveCharts.Wpf.RowSeries()
+                                S.Add(new LiveCharts.Wpf.RowSeries()
                                 {
                                     Title = item.Key,
                                     Values = new ChartValues<ObservableValue> { new ObservableValue(item.Value) },
@@ -1299,7 +1295,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                     Module_Main._MainWindow.Dispatcher.Invoke(() =>
                     {
-                        sss.Add(new LiveCharts.Wpf.RowSeries()
+                        S.Add(new LiveCharts.Wpf.RowSeries()
                         {
                             Title = "기타",
                             Values = new ChartValues<ObservableValue> { new ObservableValue(sum) },
@@ -1313,7 +1309,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         });
                     });
 
-                    SeriesCollection2 = sss;
+                    SeriesCollection2 = S;
                 }
                 catch (Exception ex)
                 {
@@ -1488,7 +1484,6 @@ namespace 오픈마켓판매자수집기.ViewModel
             try
             {
                 DateTime today = DateTime.Now.AddDays(-2);
-                bool DateValidChk = true;
 
                 if (DateType == "1")
                 {
@@ -1541,12 +1536,12 @@ namespace 오픈마켓판매자수집기.ViewModel
         private void ChagePage(object p)
         {
             if (p == null) return;
-            Page product = p as Page;
+            Page page = p as Page;
             // An "..." button is ignored, as is any click while a search is running, because
             // Allstores is still growing then.
-            if (product.IDX == "...") return;
-            if (Module_Main.IsWorking(1)) return;
-            if (product.IDX == "◀◀")
+            if (page.IDX == "...") return;
+            if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
+            if (page.IDX == "◀◀")
             {
                 // PageList always holds ◀◀ and ◀ at indexes 0 and 1, the numbered page buttons
                 // next, then ▶ and ▶▶ as the last two entries. So index 2 is the first visible
@@ -1559,65 +1554,64 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
 
                 for (int i = 0; i < PageList.Count(); i++) PageList[i].BackColor = "Transparent";
-                Page newp = new Page();
                 PageList.Clear();
 
                 // The pager is rebuilt from scratch, showing pages 1 to min(LastPage, 5) with page
                 // 1 highlighted. For example, LastPage 8 gives buttons 1 to 5.
-                product = new Page();
-                product.Visible1 = "Hidden";
-                product.Visible2 = "Visible";
-                product.Width = "0";
-                product.Width1 = "Auto";
-                product.Height1 = "Auto";
-                product.Path = "/Resources/Ico_fast_arrow_left.png";
-                product.IDX = "◀◀";
-                PageList.Add(product);
-                product = new Page();
-                product.IDX = "◀";
-                product.Visible1 = "Hidden";
-                product.Visible2 = "Visible";
-                product.Width = "0";
-                product.Width1 = "5";
-                product.Height1 = "10";
-                product.Path = "/Resources/pager_left_left.png";
-                PageList.Add(product);
+                page = new Page();
+                page.Visible1 = "Hidden";
+                page.Visible2 = "Visible";
+                page.Width = "0";
+                page.Width1 = "Auto";
+                page.Height1 = "Auto";
+                page.Path = "/Resources/Ico_fast_arrow_left.png";
+                page.IDX = "◀◀";
+                PageList.Add(page);
+                page = new Page();
+                page.IDX = "◀";
+                page.Visible1 = "Hidden";
+                page.Visible2 = "Visible";
+                page.Width = "0";
+                page.Width1 = "5";
+                page.Height1 = "10";
+                page.Path = "/Resources/pager_left_left.png";
+                PageList.Add(page);
 
                 for (int i = 1; i <= LastPage; i++)
                 {
-                    product = new Page();
+                    page = new Page();
                     // The break at i > 5 caps the window at five numbers even when more pages
                     // exist.
-                    if (i == 1) product.BackColor = "#eba903";
-                    else if (i <= 5) product.BackColor = "Trasparent";
+                    if (i == 1) page.BackColor = "#eba903";
+                    else if (i <= 5) page.BackColor = "Trasparent";
                     else break;
-                    product.IDX = "" + i;
-                    PageList.Add(product);
+                    page.IDX = "" + i;
+                    PageList.Add(page);
                 }
 
-                product = new Page();
-                product.IDX = "▶";
-                product.Visible1 = "Hidden";
-                product.Visible2 = "Visible";
-                product.Width = "0";
-                product.Width1 = "5";
-                product.Height1 = "10";
-                product.Path = "/Resources/pager_left_lright.png";
-                PageList.Add(product);
-                product = new Page();
-                product.IDX = "▶▶";
-                product.Visible1 = "Hidden";
-                product.Visible2 = "Visible";
-                product.Width = "0";
-                product.Width1 = "Auto";
-                product.Height1 = "Auto";
-                product.Path = "/Resources/Ico_fast_arrow_right.png";
-                product.border = "1,1,1,1";
-                PageList.Add(product);
+                page = new Page();
+                page.IDX = "▶";
+                page.Visible1 = "Hidden";
+                page.Visible2 = "Visible";
+                page.Width = "0";
+                page.Width1 = "5";
+                page.Height1 = "10";
+                page.Path = "/Resources/pager_left_lright.png";
+                PageList.Add(page);
+                page = new Page();
+                page.IDX = "▶▶";
+                page.Visible1 = "Hidden";
+                page.Visible2 = "Visible";
+                page.Width = "0";
+                page.Width1 = "Auto";
+                page.Height1 = "Auto";
+                page.Path = "/Resources/Ico_fast_arrow_right.png";
+                page.border = "1,1,1,1";
+                PageList.Add(page);
 
                 StoreList = Allstores[0];
             }
-            else if (product.IDX == "▶▶")
+            else if (page.IDX == "▶▶")
             {
                 if (int.Parse(PageList[PageList.Count() - 3].IDX) >= LastPage && PageList[PageList.Count() - 3].BackColor == "#eba903")
                 {
@@ -1626,64 +1620,63 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
 
                 for (int i = 0; i < PageList.Count(); i++) PageList[i].BackColor = "Transparent";
-                Page newp = new Page();
                 PageList.Clear();
 
-                product = new Page();
-                product.Visible1 = "Hidden";
-                product.Visible2 = "Visible";
-                product.Width = "0";
-                product.Width1 = "Auto";
-                product.Height1 = "Auto";
-                product.Path = "/Resources/Ico_fast_arrow_left.png";
-                product.IDX = "◀◀";
-                PageList.Add(product);
-                product = new Page();
-                product.IDX = "◀";
-                product.Visible1 = "Hidden";
-                product.Visible2 = "Visible";
-                product.Width = "0";
-                product.Width1 = "5";
-                product.Height1 = "10";
-                product.Path = "/Resources/pager_left_left.png";
-                PageList.Add(product);
+                page = new Page();
+                page.Visible1 = "Hidden";
+                page.Visible2 = "Visible";
+                page.Width = "0";
+                page.Width1 = "Auto";
+                page.Height1 = "Auto";
+                page.Path = "/Resources/Ico_fast_arrow_left.png";
+                page.IDX = "◀◀";
+                PageList.Add(page);
+                page = new Page();
+                page.IDX = "◀";
+                page.Visible1 = "Hidden";
+                page.Visible2 = "Visible";
+                page.Width = "0";
+                page.Width1 = "5";
+                page.Height1 = "10";
+                page.Path = "/Resources/pager_left_left.png";
+                PageList.Add(page);
 
                 // The window is rebuilt to end at LastPage. Values below 1 are skipped, so
                 // LastPage 3 shows 1 to 3 and LastPage 9 shows 5 to 9.
                 for (int i = LastPage - 4; i <= LastPage; i++)
                 {
-                    product = new Page();
-                    if (i == LastPage) product.BackColor = "#eba903";
-                    else if (i >= 1) product.BackColor = "Trasparent";
+                    page = new Page();
+                    if (i == LastPage) page.BackColor = "#eba903";
+                    else if (i >= 1) page.BackColor = "Trasparent";
                     else continue;
-                    product.IDX = "" + i;
-                    PageList.Add(product);
+                    page.IDX = "" + i;
+                    PageList.Add(page);
                 }
 
-                product = new Page();
-                product.IDX = "▶";
-                product.Visible1 = "Hidden";
-                product.Visible2 = "Visible";
-                product.Width = "0";
-                product.Width1 = "5";
-                product.Height1 = "10";
-                product.Path = "/Resources/pager_left_lright.png";
-                PageList.Add(product);
-                product = new Page();
-                product.IDX = "▶▶";
-                product.Visible1 = "Hidden";
-                product.Visible2 = "Visible";
-                product.Width = "0";
-                product.Width1 = "Auto";
-                product.Height1 = "Auto";
-                product.Path = "/Resources/Ico_fast_arrow_right.png";
-                product.border = "1,1,1,1";
-                PageList.Add(product);
+                page = new Page();
+                page.IDX = "▶";
+                page.Visible1 = "Hidden";
+                page.Visible2 = "Visible";
+                page.Width = "0";
+                page.Width1 = "5";
+                page.Height1 = "10";
+                page.Path = "/Resources/pager_left_lright.png";
+                PageList.Add(page);
+                page = new Page();
+                page.IDX = "▶▶";
+                page.Visible1 = "Hidden";
+                page.Visible2 = "Visible";
+                page.Width = "0";
+                page.Width1 = "Auto";
+                page.Height1 = "Auto";
+                page.Path = "/Resources/Ico_fast_arrow_right.png";
+                page.border = "1,1,1,1";
+                PageList.Add(page);
 
                 // Allstores is zero-based, so page LastPage sits at index LastPage-1.
                 StoreList = Allstores[LastPage - 1];
             }
-            else if(product.IDX == "◀")
+            else if(page.IDX == "◀")
             {
                 if (int.Parse(PageList[2].IDX) <= 1 && PageList[2].BackColor == "#eba903")
                 {
@@ -1692,30 +1685,29 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
                 else if (PageList[2].BackColor != "#eba903")
                 {
-                    int ee = 0;
+                    int check = 0;
                     for (int i = PageList.Count() - 3; i >= 3; i--)
                     {
                         if (PageList[i].BackColor == "#eba903")
                         {
                             PageList[i].BackColor = "Transparent";
-                            ee = 1;
+                            check = 1;
                         }
-                        else if (ee != 1)
+                        else if (check != 1)
                         {
                             PageList[i].BackColor = "Transparent";
                         }
                         else
                         {
-                            ee = 2;
+                            check = 2;
                             PageList[i].BackColor = "#eba903";
                             StoreList = Allstores[int.Parse(PageList[i].IDX) - 1];
                         }
                     }
 
-                    Page cnewp = new Page();
                     // If no earlier button was found, the first button is highlighted and its page
                     // is shown.
-                    if (ee != 2)
+                    if (check != 2)
                     {
                         PageList[2].BackColor = "#eba903";
                         StoreList = Allstores[int.Parse(PageList[2].IDX) - 1];
@@ -1735,7 +1727,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     StoreList = Allstores[int.Parse(newp.IDX) - 1];
                 }
             }
-            else if (product.IDX == "▶")
+            else if (page.IDX == "▶")
             {
                 if (int.Parse(PageList[PageList.Count() - 3].IDX) >= LastPage && PageList[PageList.Count() - 3].BackColor == "#eba903")
                 {
@@ -1744,30 +1736,29 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
                 else if (PageList[PageList.Count() - 3].BackColor != "#eba903")
                 {
-                    int ff = 0;
+                    int check = 0;
                     for (int i = 2; i <= PageList.Count() - 4; i++)
                     {
                         if (PageList[i].BackColor == "#eba903")
                         {
                             PageList[i].BackColor = "Transparent";
-                            ff = 1;
+                            check = 1;
                         }
-                        else if (ff != 1)
+                        else if (check != 1)
                         {
                             PageList[i].BackColor = "Transparent";
                         }
                         else
                         {
-                            ff = 2;
+                            check = 2;
                             PageList[i].BackColor = "#eba903";
                             StoreList = Allstores[int.Parse(PageList[i].IDX) - 1];
                         }
                     }
 
-                    Page cc = new Page();
                     // If no later button was found, the last visible number is highlighted and its
                     // page is shown.
-                    if (ff != 2)
+                    if (check != 2)
                     {
                         PageList[PageList.Count() - 3].BackColor = "#eba903";
                         StoreList = Allstores[int.Parse(PageList[PageList.Count() - 3].IDX) - 1];
@@ -1792,8 +1783,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                 // A numbered button is selected directly, and its IDX is parsed as a 1-based page
                 // index.
                 for (int j = 0; j < PageList.Count(); j++) PageList[j].BackColor = "Transparent";
-                product.BackColor = "#eba903";
-                StoreList = Allstores[int.Parse(product.IDX) - 1];
+                page.BackColor = "#eba903";
+                StoreList = Allstores[int.Parse(page.IDX) - 1];
             }
         }
 
@@ -1823,10 +1814,10 @@ namespace 오픈마켓판매자수집기.ViewModel
                     cbinfo.item = "전체";
                     ComboboxList.Add(cbinfo);
 
-                    foreach (var tmep in Sort_STR)
+                    foreach (var cate in Sort_STR)
                     {
                         Comboboxinfo cbinfo1 = new Comboboxinfo();
-                        cbinfo1.item = tmep;
+                        cbinfo1.item = cate;
                         ComboboxList.Add(cbinfo1);
                     }
                 });

@@ -651,12 +651,12 @@ namespace 오픈마켓판매자수집기.ViewModel
             if (p == null)
                 return;
 
-            Totalinfo noti = p as Totalinfo;
+            Totalinfo info = p as Totalinfo;
 
             try
             {
                 Uri uri;
-                if (Uri.TryCreate(noti.URL, UriKind.Absolute, out uri)
+                if (Uri.TryCreate(info.URL, UriKind.Absolute, out uri)
                     && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
                     System.Diagnostics.Process.Start(uri.AbsoluteUri);
             }
@@ -680,7 +680,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     Module_Main.MessageBox = false;
 
-                    if (Module_Main.IsWorking(1)) return;
+                    if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
 
                     Module_Main.Tab1_thr = new Thread(() =>
                     {
@@ -693,7 +693,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             }
             else
             {
-                if (Module_Main.IsWorking(1)) return;
+                if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
 
                 Module_Main.Tab1_thr = new Thread(() =>
                 {
@@ -818,7 +818,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         {
                             Page midpage = new Page();
                             midpage.BackColor = "#eba903";
-                            midpage.IDX = ((int)(_cnt / 50) + 1).ToString();
+                            midpage.IDX = ((_cnt / 50) + 1).ToString();
                             Allstores.Add(new ObservableCollection<Totalinfo>());
                             PageList.Insert(PageList.Count - 2, midpage);
                         }
@@ -826,14 +826,14 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
 
                 JObject jObject = null, jObject2 = null;
-                int maxPage = 0;
+                int TotalCnt = 0;
                 int totalPage = 0;
                 int cnt = 0;
 
                 string Keyword = SerachTitle;
                 string Send_Str = string.Empty, send_data2 = string.Empty;
                 // Assumes the category list has loaded and ComboboxIndex is in range. An empty
-                // list throws here, and the outer catch ends the search without a message.
+                // list throws here, and the outer catch ends the search with the server-failure message.
                 string temp = ComboboxList[ComboboxIndex].item;
                 SearchStateText = "※ 추출중";
                 TotalSearchCount = "0";
@@ -887,7 +887,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
                 // idx 5 reads "totalpage" from the reply. Every other idx reads "total" as the row
                 // count and "maxpageno" as the number of pages to request.
-                if (idx == 5)
+                if (idx == (int)THREAD_STATE.ShopUrl)
                 {
                     if (jObject["result"].ToString().Equals("Y"))
                     {
@@ -905,13 +905,13 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     if (jObject["result"].ToString().Equals("Y"))
                     {
-                        maxPage = Int32.Parse(jObject["total"].ToString());
+                        TotalCnt = Int32.Parse(jObject["total"].ToString());
                         totalPage = Int32.Parse(jObject["maxpageno"].ToString());
                     }
 
-                    // A result other than "Y" leaves maxPage at 0, so it is reported here as no
+                    // A result other than "Y" leaves TotalCnt at 0, so it is reported here as no
                     // results.
-                    if (maxPage < 1)
+                    if (TotalCnt < 1)
                     {
                         Module_Main.ShowMessageBox(null, "검색결과가 없습니다.");
                         SearchStateText = string.Empty;
@@ -987,9 +987,9 @@ namespace 오픈마켓판매자수집기.ViewModel
                                         continue;
                                 }
 
-                                // maxPage is incremented here but is not read again after the
+                                // TotalCnt is incremented here but is not read again after the
                                 // empty-result check.
-                                ++maxPage;
+                                ++TotalCnt;
 
                                 Totalinfo totalinfo = new Totalinfo();
 
@@ -1034,15 +1034,15 @@ namespace 오픈마켓판매자수집기.ViewModel
                                         Allstores.Add(new ObservableCollection<Totalinfo>());
 
                                         Page midpage = new Page();
-                                        midpage.IDX = ((int)(_cnt / 50) + 1).ToString();
+                                        midpage.IDX = ((_cnt / 50) + 1).ToString();
                                         midpage.BackColor = "#eba903";
 
-                                        LastPage = ((int)(_cnt / 50) + 1);
+                                        LastPage = ((_cnt / 50) + 1);
 
                                         // Pages 1 to 5 are simply appended. From page 6 on, the
                                         // oldest number at index 2 is removed first, so the bar
                                         // holds at most five numbers and ends on the newest page.
-                                        if (((int)(_cnt / 50) + 1) <= 5)
+                                        if (((_cnt / 50) + 1) <= 5)
                                         {
                                             PageList[PageList.Count - 3].BackColor = "TranParent";
                                             PageList.Insert(PageList.Count - 2, midpage);
@@ -1059,10 +1059,10 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                                     // Integer division maps _cnt to its page, so rows 0 to 49 go
                                     // to Allstores[0], rows 50 to 99 to Allstores[1], and so on.
-                                    Allstores[(int)(_cnt / 50)].Add(totalinfo);
+                                    Allstores[_cnt / 50].Add(totalinfo);
                                     _cnt++;
                                 });
-                                // Moves the grid selection to the row count of the page on screen,
+                                // Moves the grid selection to the last row of the page on screen,
                                 // which follows the newest row.
                                 Module_Main._MainWindow.Dispatcher.Invoke(() =>
                                 {
@@ -1101,7 +1101,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                             // The N샵 / 옥션 / 지마켓 class picks the market icon. Any other class
                             // leaves num at 0 and so gets the N샵 icon.
-                            ++maxPage;
+                            ++TotalCnt;
                             int num = 0;
                             if (Token["od_class"].ToString().Trim().Equals("N샵"))
                                 num = 0;
@@ -1148,12 +1148,12 @@ namespace 오픈마켓판매자수집기.ViewModel
                                     Allstores.Add(new ObservableCollection<Totalinfo>());
 
                                     Page midpage = new Page();
-                                    midpage.IDX = ((int)(_cnt / 50) + 1).ToString();
+                                    midpage.IDX = ((_cnt / 50) + 1).ToString();
                                     midpage.BackColor = "#eba903";
 
-                                    LastPage = ((int)(_cnt / 50) + 1);
+                                    LastPage = ((_cnt / 50) + 1);
 
-                                    if (((int)(_cnt / 50) + 1) <= 5)
+                                    if (((_cnt / 50) + 1) <= 5)
                                     {
                                         PageList[PageList.Count - 3].BackColor = "TranParent";
                                         PageList.Insert(PageList.Count - 2, midpage);
@@ -1168,7 +1168,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                                     }
                                 }
 
-                                Allstores[(int)(_cnt / 50)].Add(totalinfo);
+                                Allstores[_cnt / 50].Add(totalinfo);
                                 _cnt++;
                             });
                             Module_Main._MainWindow.Dispatcher.Invoke(() =>
@@ -1589,7 +1589,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             if (view.IDX == "...")
                 return;
 
-            if (Module_Main.IsWorking(1)) return;
+            if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
 
             if (view.IDX == "◀◀")
             {
@@ -1784,17 +1784,17 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
                 else if (PageList[2].BackColor != "#eba903")
                 {
-                    int test = 0;
+                    int check = 0;
                     for (int i = PageList.Count() - 3; i >= 3; i--)
                     {
                         if (PageList[i].BackColor == "#eba903")
                         {
                             PageList[i].BackColor = "Transparent";
-                            test = 1;
+                            check = 1;
                         }
-                        else if (test == 1)
+                        else if (check == 1)
                         {
-                            test = 2;
+                            check = 2;
                             PageList[i].BackColor = "#eba903";
                             StoreList = Allstores[Int32.Parse(PageList[i].IDX) - 1];
                         }
@@ -1805,7 +1805,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     }
 
                     // With nothing found to the left, the first number shown becomes current.
-                    if (test != 2)
+                    if (check != 2)
                     {
                         PageList[2].BackColor = "#eba903";
                         StoreList = Allstores[Int32.Parse(PageList[2].IDX) - 1];
@@ -1837,17 +1837,17 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
                 else if (PageList[PageList.Count() - 3].BackColor != "#eba903")
                 {
-                    int test = 0;
+                    int check = 0;
                     for (int i = 2; i <= PageList.Count() - 4; i++)
                     {
                         if (PageList[i].BackColor == "#eba903")
                         {
                             PageList[i].BackColor = "Transparent";
-                            test = 1;
+                            check = 1;
                         }
-                        else if (test == 1)
+                        else if (check == 1)
                         {
-                            test = 2;
+                            check = 2;
                             PageList[i].BackColor = "#eba903";
                             StoreList = Allstores[Int32.Parse(PageList[i].IDX) - 1];
                         }
@@ -1857,7 +1857,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         }
                     }
 
-                    if (test != 2)
+                    if (check != 2)
                     {
                         PageList[PageList.Count() - 3].BackColor = "#eba903";
                         StoreList = Allstores[Int32.Parse(PageList[PageList.Count - 3].IDX) - 1];
