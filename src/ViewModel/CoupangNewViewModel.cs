@@ -640,12 +640,12 @@ namespace 오픈마켓판매자수집기.ViewModel
         protected void Golink(object p)
         {
             if (p == null) return;
-            CoupangNewinfo _Coupangproductinfo = p as CoupangNewinfo;
+            CoupangNewinfo item = p as CoupangNewinfo;
             try {
                 Uri siteUri;
                 // Only http and https links get past this point. Other schemes are never passed to
                 // Process.Start.
-                if (!TryGetWebUri(_Coupangproductinfo.URL, out siteUri)) return;
+                if (!TryGetWebUri(item.URL, out siteUri)) return;
                 Process.Start(siteUri.AbsoluteUri);
             } catch {
 
@@ -677,8 +677,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                 if (Module_Main.MessageBox) {
                     // The shared answer flag is reset so the next yes/no prompt starts from "no".
                     Module_Main.MessageBox = false;
-                    // IsWorking(1) blocks a second search from starting while one is running.
-                    if (Module_Main.IsWorking(1)) return;
+                    // IsWorking blocks a second search from starting while one is running.
+                    if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
                     Module_Main.Tab6_thr = new System.Threading.Thread(() => {
                         // The city and district text is read when the thread runs, using the
                         // indexes selected at that moment.
@@ -689,7 +689,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 }
                 return;
             }
-            if (Module_Main.IsWorking(1)) return;
+            if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
             Module_Main.Tab6_thr = new System.Threading.Thread(() => {
                 CoupangSearch(SiComboboxList[SiComboboxIndex].item.ToString(), GuComboboxList[GuComboboxIndex].item.ToString(), SDate, EDate, SerachTitle);
             });
@@ -817,7 +817,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                     { "eregdate", System.DateTime.Parse(edate).ToString("yyyy-MM-dd") },
                     { "p", p.ToString() }
                 };
-                    // Each request asks the service for the next result page, with the address,
+                    // Each request asks the service for the next result page, with the address and
                     // name URL-encoded. The dates are the parameters taken when the search
                     // started, so every page asks for the same range.
                     string json = Model.WebControllor.POST(postEle, "http://sellerdb.example/lib/control.siso", null, null, System.Text.Encoding.UTF8);
@@ -993,7 +993,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                 SeriesCollection2 = new SeriesCollection();
                 try {
 
-                    int count = 0;
                     SeriesCollection S2 = new SeriesCollection();
                     List<CoupangNewinfo> temp = new List<CoupangNewinfo>();
                     foreach (ObservableCollection<CoupangNewinfo> coll in Allstores) {
@@ -1012,21 +1011,21 @@ namespace 오픈마켓판매자수집기.ViewModel
                             int arcount = temp.Where(C => Cate == C.Addr.Split(' ')[0].Trim()).Count();
                             // Long province and city names are shortened for the chart labels,
                             // e.g. "경기도" becomes "경기".
-                            string QQ = Cate.Replace("서울특별시", "서울").Replace("서울시", "서울").Replace("충청북도", "충북").Replace("충청남도", "충남").Replace("경상남도", "경남").Replace("경상북도", "경북").Replace("전라북도", "전북").Replace("전라남도", "전남").Replace("울산광역시", "울산").Replace("부산광역시", "부산").Replace("인천광역시", "인천").Replace("대구광역시", "대구").Replace("대전광역시", "대전")
+                            string label = Cate.Replace("서울특별시", "서울").Replace("서울시", "서울").Replace("충청북도", "충북").Replace("충청남도", "충남").Replace("경상남도", "경남").Replace("경상북도", "경북").Replace("전라북도", "전북").Replace("전라남도", "전남").Replace("울산광역시", "울산").Replace("부산광역시", "부산").Replace("인천광역시", "인천").Replace("대구광역시", "대구").Replace("대전광역시", "대전")
                                  .Replace("광주광역시", "광주").Replace("세종특별자치시", "세종").Replace("제주특별자치도", "제주").Replace("춘천시", "춘천").Replace("수원시", "수원")
                                  .Replace("경기도", "경기").Replace("강원도", "강원").Replace("성남시", "성남").Replace("안양시", "안양").Replace("안산시", "안산").Replace("용인시", "용인");
                             // Two spellings can shorten to the same label, such as "서울특별시" and
                             // "서울시". The second one's count is added to the first.
-                            if (ResultSortDic.ContainsKey(QQ)) { ResultSortDic[QQ] += arcount; continue; }
-                            ResultSortDic.Add(QQ, arcount);
+                            if (ResultSortDic.ContainsKey(label)) { ResultSortDic[label] += arcount; continue; }
+                            ResultSortDic.Add(label, arcount);
                         }
                     }
-                    int QQQQQ = 0;
+                    int j = 0;
                     int sum = 0;
                     foreach (var item in ResultSortDic.OrderByDescending(key => key.Value)) {
                         // The five largest regions each get their own bar. The count of every
                         // later region goes into sum for "기타".
-                        if (QQQQQ < 5) {
+                        if (j < 5) {
                             Module_Main._MainWindow.Dispatcher.Invoke(() => {
                                 S2.Add(new RowSeries {
                                     Title = item.Key,
@@ -1043,7 +1042,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                         } else {
                             sum += item.Value;
                         }
-                        QQQQQ++;
+                        j++;
 
                     }
                     // The "기타" bar is always added, even when its sum is 0.
@@ -1143,10 +1142,10 @@ namespace 오픈마켓판매자수집기.ViewModel
             Dictionary<string, string> POSTresultList = new Dictionary<string, string>();
             // The city name is percent-encoded by hand from its UTF-8 bytes, e.g. byte 0xEC
             // becomes "%EC", before being posted.
-            System.Text.Encoding euckr = System.Text.Encoding.UTF8;
-            byte[] binary_data = euckr.GetBytes(si);//UTF-8형식의 바이너리 데이터로 변환합니다.
+            System.Text.Encoding utf8 = System.Text.Encoding.UTF8;
+            byte[] binary_data = utf8.GetBytes(si);//UTF-8형식의 바이너리 데이터로 변환합니다.
             string ResultString = "";
-            foreach(byte aaaa in binary_data) ResultString += "%" + String.Format("{0:X}", aaaa).ToString();
+            foreach(byte b in binary_data) ResultString += "%" + String.Format("{0:X}", b);
 
             Dictionary<string, string> postEle = new Dictionary<string, string>(){
                     { "dbControl" , "getLocationSiGunGu3"},
@@ -1248,9 +1247,9 @@ namespace 오픈마켓판매자수집기.ViewModel
 
                 json += "]";
 
-                // The file name holds a timestamp and the row count, so each export gets its own
-                // file.
-                Excel(TempStore.ToList<CoupangNewinfo>(), "[오픈마켓 판매자 수집기_쿠팡신규_" + System.DateTime.Now.ToString("yyyyMMddHHmmss").Replace('.', ' ').Replace(':', ' ') + "] " + TempStore.Count.ToString() + "개", "상호,대표자명,사업자번호,통신판매업번호,연락처,이메일,주소,URL,등록일\n");
+                // The file name holds a timestamp and the row count, so saves of the same rows
+                // within the same second overwrite each other.
+                Excel(TempStore.ToList(), "[오픈마켓 판매자 수집기_쿠팡신규_" + System.DateTime.Now.ToString("yyyyMMddHHmmss").Replace('.', ' ').Replace(':', ' ') + "] " + TempStore.Count.ToString() + "개", "상호,대표자명,사업자번호,통신판매업번호,연락처,이메일,주소,URL,등록일\n");
             }
             catch (Exception e)
             {
@@ -1303,7 +1302,6 @@ namespace 오픈마켓판매자수집기.ViewModel
         {
             try {
                 DateTime Buff = System.DateTime.Now.AddDays(-2);
-                bool DateFromCheck = true;
                 if (DateType == "1") {
                     if (DateTime.Parse(Date) > DateTime.Parse(EDate)) {
                         Module_Main.ShowMessageBox(null, "[쿠팡신규]탭 시작날짜가 종료날짜보다 이후일 수 없습니다.");
@@ -1344,7 +1342,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             Page Buff = p as Page;
             if (Buff.IDX == "...") return;
             // Paging is blocked while a search is running.
-            if (Module_Main.IsWorking(1)) return;
+            if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
             if (Buff.IDX == "◀◀") {
                 // The first page is showing when the first number button is "1" and highlighted.
                 if (int.Parse(PageList[2].IDX) <= 1 && PageList[2].BackColor == "#eba903") {
@@ -1353,7 +1351,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                 } else {
                     for (int x = 0; x < PageList.Count(); x++)
                         PageList[x].BackColor = "Transparent";
-                    Page BuffPage = new Page();
 
                     // Jumping to the start rebuilds the pager with numbers 1 to min(5, LastPage),
                     // with page 1 highlighted.
@@ -1417,7 +1414,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                     int ch = 0;
                     for (; ch < PageList.Count(); ch++)
                         PageList[ch].BackColor = "Transparent";
-                    Page BuffPage = new Page();
 
                     PageList.Clear();
                     Page First_Button = new Page();
@@ -1477,22 +1473,21 @@ namespace 오픈마켓판매자수집기.ViewModel
                     Module_Main.ShowMessageBox("", "첫번째 페이지입니다.");
                     return;
                 } else if (PageList[2].BackColor != "#eba903") {
-                    int ad = 0;
+                    int check = 0;
                     for (int x = PageList.Count() - 3; x >= 3; x--) {
                         if (PageList[x].BackColor == "#eba903") {
                             PageList[x].BackColor = "Transparent";
-                            ad = 1;
-                        } else if (ad != 1) {
+                            check = 1;
+                        } else if (check != 1) {
                             PageList[x].BackColor = "Transparent";
-                        } else if (ad == 1) {
-                            ad = 2;
+                        } else if (check == 1) {
+                            check = 2;
                             PageList[x].BackColor = "#eba903";
                             StoreList = Allstores[int.Parse(PageList[x].IDX) - 1];
                         }
                     }
-                    Page BuffPage = new Page();
                     // If the loop found no button to light, the highlight falls back to the first number shown.
-                    if (ad != 2) {
+                    if (check != 2) {
                         PageList[2].BackColor = "#eba903";
                         StoreList = Allstores[int.Parse(PageList[2].IDX) - 1];
                     }
@@ -1514,23 +1509,22 @@ namespace 오픈마켓판매자수집기.ViewModel
                     Module_Main.ShowMessageBox("", "마지막 페이지입니다.");
                     return;
                 } else if (PageList[PageList.Count() - 3].BackColor != "#eba903") {
-                    int ae = 0;
+                    int check = 0;
                     for (int x = 2; x <= PageList.Count() - 4; x++) {
                         if (PageList[x].BackColor == "#eba903") {
                             PageList[x].BackColor = "Transparent";
-                            ae = 1;
-                        } else if (ae != 1) {
+                            check = 1;
+                        } else if (check != 1) {
                             PageList[x].BackColor = "Transparent";
-                        } else if (ae == 1) {
-                            ae = 2;
+                        } else if (check == 1) {
+                            check = 2;
                             PageList[x].BackColor = "#eba903";
                             StoreList = Allstores[int.Parse(PageList[x].IDX) - 1];
                         }
                     }
-                    Page BuffPage = new Page();
                     // If the loop found no button to light, the highlight falls back to the last
                     // number shown.
-                    if (ae != 2) {
+                    if (check != 2) {
                         PageList[PageList.Count() - 3].BackColor = "#eba903";
                         StoreList = Allstores[int.Parse(PageList[PageList.Count() - 3].IDX) - 1];
                     }

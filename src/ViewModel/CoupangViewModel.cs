@@ -597,10 +597,10 @@ namespace 오픈마켓판매자수집기.ViewModel
                 if (Module_Main.MessageBox)
                 {
                     Module_Main.MessageBox = false;
-                    if (Module_Main.IsWorking(1)) return;
+                    if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
 
                     // Module_Main.Tab5_thr is the shared handle that the stop and reset actions
-                    // abort. It is only replaced after IsWorking(1) has been checked.
+                    // abort. It is only replaced after IsWorking has been checked.
                     Module_Main.Tab5_thr = new Thread(() =>
                     {
                         // The combo-box values are read when the thread runs, not when Start is
@@ -614,7 +614,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             }
             else
             {
-                if (Module_Main.IsWorking(1)) return;
+                if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
 
                 Module_Main.Tab5_thr = new Thread(() =>
                 {
@@ -1207,19 +1207,19 @@ namespace 오픈마켓판매자수집기.ViewModel
             Dictionary<string, string> Param = new Dictionary<string, string>();
             // The city name is percent-encoded by hand as UTF-8 bytes in hexadecimal, so the "si"
             // value is sent already encoded.
-            Encoding euckrEncoding = Encoding.UTF8;
-            byte[] eucKrBytes = euckrEncoding.GetBytes(Category);
-            string eucKrEncodedString = "";
-            foreach (byte eucKrByte in eucKrBytes)
+            Encoding utf8 = Encoding.UTF8;
+            byte[] utf8Bytes = utf8.GetBytes(Category);
+            string encodedSi = "";
+            foreach (byte b in utf8Bytes)
             {
                 // {0:X} has no zero padding, so a byte below 0x10 would come out as a single hex
                 // digit. Hangul UTF-8 bytes are all 0x80 or above, so they always give two digits.
-                eucKrEncodedString += "%" + String.Format("{0:X}", eucKrByte);
+                encodedSi += "%" + String.Format("{0:X}", b);
             }
             Dictionary<string, string> data = new Dictionary<string, string>()
             {
                 { "dbControl", "getLocationSiGunGu3" },
-                { "si", eucKrEncodedString },
+                { "si", encodedSi },
             };
 
             var res = WebControllor.POST(data, "http://work.regiondata.example/lib/control.siso", null, null, Encoding.UTF8, null, "");
@@ -1379,7 +1379,7 @@ namespace 오픈마켓판매자수집기.ViewModel
             Page pages = p as Page;
             // Page navigation is refused while a search is running.
             if (pages.IDX == "...") return;
-            if (Module_Main.IsWorking(1)) return;
+            if (Module_Main.IsWorking((int)THREAD_STATE.Working)) return;
 
             if (pages.IDX == "◀◀")
             {
@@ -1393,8 +1393,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     for (int i = 0; i < PageList.Count(); i++)
                         PageList[i].BackColor = "Transparent";
-
-                    Page temp = new Page();
 
                     PageList.Clear();
                     Page temp2 = new Page();
@@ -1468,8 +1466,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     for (int i = 0; i < PageList.Count(); i++)
                         PageList[i].BackColor = "Transparent";
-
-                    Page temp = new Page();
 
                     PageList.Clear();
                     Page temp2 = new Page();
@@ -1563,7 +1559,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                         }
                     }
 
-                    Page temp = new Page();
                     // If no lower button was found, selection falls back to the lowest button.
                     if (check != 2)
                     {
@@ -1618,7 +1613,6 @@ namespace 오픈마켓판매자수집기.ViewModel
                         }
                     }
 
-                    Page temp = new Page();
                     if (check != 2)
                     {
                         PageList[PageList.Count() - 3].BackColor = "#eba903";
@@ -1649,8 +1643,8 @@ namespace 오픈마켓판매자수집기.ViewModel
                     PageList[i].BackColor = "Transparent";
 
                 pages.BackColor = "#eba903";
-                // A numbered button's IDX is its 1-based page number, so page n shows Allstores[n
-                // - 1].
+                // A numbered button's IDX is its 1-based page number, so page n shows
+                // Allstores[n - 1].
                 StoreList = Allstores[Int32.Parse(pages.IDX) - 1];
             }
         }
