@@ -1092,19 +1092,18 @@ namespace 오픈마켓판매자수집기
 
         /// <summary>
         /// Fetches the latest notice title and link for the notice bar. A missing "result" field
-        /// ends in an exception from the cast, because the call is not inside the try. A "Y" result
+        /// ends in an exception from Equals, because the call is not inside the try. A "Y" result
         /// with no data item is swallowed, which leaves NoticeText and noticeUrl as they were.
         /// </summary>
         public void GetNotice()
         {
 
-            var json1 = WebControllor.ServerSender("http://market.example/lib/control.siso", string.Format("dbControl=getNotice5&CONNECTCODE=PC&siteUrl=market.example&CLASS=" + Classname + ""));
+            var json1 = WebControllor.ServerSender("http://market.example/lib/control.siso", string.Format("dbControl=getNotice5&CONNECTCODE=PC&siteUrl=market.example&CLASS=" + Classname));
             if (((string)json1["result"]).Equals("Y"))
             {
                 try
                 {
-                    var b_title = (string)json1["data"][0]["b_title"];
-                    NoticeText = b_title;
+                    NoticeText = (string)json1["data"][0]["b_title"];
                     noticeUrl = (string)json1["data"][0]["href"];
                 }
                 catch { }

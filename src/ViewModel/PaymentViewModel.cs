@@ -10,7 +10,7 @@ namespace 오픈마켓판매자수집기.ViewModel
 {
     public class PaymentViewModel : ObservableObject, IPageViewModel
     {
-        public string Name => "OnlineMainViewModel";
+        public string Name => "PaymentViewModel";
         public MainWindowModel mainWindowModel { get; set; } = null;
 
         ICommand _DepositCommand;
