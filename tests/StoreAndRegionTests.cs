@@ -66,13 +66,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// TotalCollectionViewModel 의 두 번째 출처: ServerSender 로 si, gu, name(날 한글), p=1; 없는 이름은 result "N" 과 빈 data[]
+        /// TotalCollectionViewModel 의 두 번째 출처: ServerSender 로 si, gu, name(URL 인코딩), p=1; 없는 이름은 result "N" 과 빈 data[]
         /// </summary>
         [Fact]
         public void TotalSearch_StoreSourceFirstPage()
         {
             string Keyword = "주식회사";
-            JObject jObject2 = WebControllor.ServerSender("http://storedb.example/lib/control.siso", String.Format("&dbControl={0}&si={1}&gu={2}&name={3}&p={4}", "getSmartstoreinfoData", string.Empty, string.Empty, Keyword, 1.ToString()));
+            JObject jObject2 = WebControllor.ServerSender("http://storedb.example/lib/control.siso", String.Format("&dbControl={0}&si={1}&gu={2}&name={3}&p={4}", "getSmartstoreinfoData", string.Empty, string.Empty, HttpUtility.UrlEncode(Keyword), 1.ToString()));
 
             Assert.Equal("Y", (string)jObject2["result"]);
             Assert.NotEmpty(jObject2["data"]);
@@ -138,7 +138,7 @@ namespace Tests
         public void Districts_OfHandEncodedCity(string si, string district)
         {
             string ResultString = "";
-            foreach (byte aaaa in Encoding.UTF8.GetBytes(si)) ResultString += "%" + String.Format("{0:X}", aaaa).ToString();
+            foreach (byte b in Encoding.UTF8.GetBytes(si)) ResultString += "%" + String.Format("{0:X}", b);
             string json = WebControllor.POST(new Dictionary<string, string>() { { "dbControl", "getLocationSiGunGu3" }, { "si", ResultString } }, "http://region-api.example/lib/control.siso", null, null, Encoding.UTF8);
             JObject obj = JObject.Parse(json);
 
