@@ -68,7 +68,7 @@ namespace Tests
             yield return new object[] { "http://seller-data.example/lib/control.siso", string.Format("&dbControl={0}&keyword={1}&word={2}&keyword2={3}&word2={4}&keyword3={5}&word3={6}", "setMallDataListCnt", "od_class", "옥션", "od_cate", "", "od_mall", HttpUtility.UrlEncode("(주)")), "옥션", "", "(주)", "", "" };
             // GmarketViewModel
             string od_cate = "생활/건강", str_title = "";
-            yield return new object[] { "http://sellerdata.example/lib/control.siso", $"&dbControl={"setMallDataListCnt"}&keyword={"od_class"}&word={"지마켓"}&keyword2={"od_cate"}&word2={od_cate}&keyword3={"od_mall"}&word3={HttpUtility.UrlEncode(str_title)}", "지마켓", od_cate, "", "", "" };
+            yield return new object[] { "http://sellerdata.example/lib/control.siso", $"&dbControl=setMallDataListCnt&keyword=od_class&word=지마켓&keyword2=od_cate&word2={od_cate}&keyword3=od_mall&word3={HttpUtility.UrlEncode(str_title)}", "지마켓", od_cate, "", "", "" };
             // TotalCollectionViewModel
             yield return new object[] { "http://collector.example/lib/control.siso", String.Format("&dbControl={0}&keyword={1}&word={2}&keyword2={3}&word2={4}&keyword3={5}&word3={6}", "setMallDataListCnt", "od_class", "", "od_cate", "", "od_mall", HttpUtility.UrlEncode("푸드")), "", "", "푸드", "", "" };
         }

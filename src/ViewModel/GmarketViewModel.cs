@@ -31,7 +31,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 {
                     // Runs on a background thread so the window opens without waiting for the
                     // category request; the combo box is only filled through the dispatcher.
-                    JObject jobject = WebControllor.ServerSender("http://sellerdata.example/lib/control.siso", $"&dbControl={"setMallDataCateListCnt"}&keyword={"od_class"}&word={"지마켓"}");
+                    JObject jobject = WebControllor.ServerSender("http://sellerdata.example/lib/control.siso", "&dbControl=setMallDataCateListCnt&keyword=od_class&word=지마켓");
 
                     List<string> Sort_STR = new List<string>();
 
@@ -824,7 +824,7 @@ namespace 오픈마켓판매자수집기.ViewModel
                 // and the server-failure message is shown.
                 if (idx == (int)THREAD_STATE.Extract)
                 {
-                    jobject_str = $"&dbControl={"setMallDataListCnt"}&keyword={"od_class"}&word={"지마켓"}&keyword2={"od_cate"}&word2={od_cate}&keyword3={"od_mall"}&word3={System.Web.HttpUtility.UrlEncode(str_title)}";
+                    jobject_str = $"&dbControl=setMallDataListCnt&keyword=od_class&word=지마켓&keyword2=od_cate&word2={od_cate}&keyword3=od_mall&word3={System.Web.HttpUtility.UrlEncode(str_title)}";
                     jobject = WebControllor.ServerSender("http://sellerdata.example/lib/control.siso", jobject_str);
                 }
 
