@@ -1,4 +1,4 @@
-// 판매자 서버 대용의 명령 부분: protocol.md 의 dbControl 마다 데이터 파일(sellerdata.json)과 메모리의 회원으로 답한다.
+// 판매자 서버 대용의 명령 부분: 서버 규약(/lib/control.siso)의 dbControl 마다 데이터 파일(sellerdata.json)과 메모리의 회원으로 답한다.
 // 문자·메일은 보낼 수 없어 콘솔에 쓰고, 결제는 미납으로만 답한다 (입금 확인은 일어나지 않는다).
 using System;
 using System.Collections.Generic;
